@@ -156,6 +156,27 @@ namespace MELVANIA
         [XmlIgnore()]
         internal double[] SegmentConcentrations;
 
+        [XmlIgnore()]
+        internal double Temperature;
+
+        [XmlIgnore()]
+        internal double Temperature0;
+
+        [XmlIgnore()]
+        internal double AirwayFlowRate0;
+
+        [XmlIgnore()]
+        internal double Contaminant;
+
+        [XmlIgnore()]
+        internal double Contaminant0;
+
+        [XmlIgnore()]
+        internal double ResistanceFlow;
+
+        [XmlIgnore()]
+        internal double Nvp;
+
         public Airway()
         {
         }

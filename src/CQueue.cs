@@ -95,7 +95,7 @@ namespace MELVANIA
                 CQueue.Instance();
             }
 
-            if (destination.CompareTo("FANCALC") == 0)
+            if (destination.CompareTo("FANCALCS") == 0)
             {
                 FANCALCS.Enqueue(message);
             }

@@ -41,7 +41,7 @@ namespace MELVANIA
         /// FanRegression is not saved and is null after loading until something assigns it.
         /// </summary>
         [XmlIgnore()]
-        public FanCurveRegression FanRegression;
+        public PolynomialFit FanRegression;
 
         [XmlIgnore()]
         internal double[] CurveCoefficients;
@@ -90,6 +90,15 @@ namespace MELVANIA
 
         [XmlIgnore()]
         internal double[][] CovarianceMatrix;
+
+        [XmlIgnore()]
+        internal double PressureSlope;
+
+        [XmlIgnore()]
+        internal int IterationCount;
+
+        [XmlIgnore()]
+        internal int AirwayIndex;
 
         public Fan()
         {

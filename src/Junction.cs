@@ -86,6 +86,9 @@ namespace MELVANIA
         [XmlIgnore()]
         internal int OutboundCount;
 
+        [XmlIgnore()]
+        internal double Temperature0;
+
         /// <summary>
         /// The constructor leaves both airway lists null, so code that adds to them must create
         /// them first.

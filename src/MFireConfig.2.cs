@@ -259,8 +259,8 @@ namespace MELVANIA
                 {
                     // Both adjacency lists are cleared first, so calling this method again
                     // rebuilds them instead of adding each airway a second time.
-                    Junctions[i].IncomingAirways.Clear();
-                    Junctions[i].OutgoingAirways.Clear();
+                    Junctions[i].InboundAirways.Clear();
+                    Junctions[i].OutboundAirways.Clear();
                 }
 
                 // For every airway, its index in Airways is added to the outgoing list of the
@@ -283,7 +283,7 @@ namespace MELVANIA
                             // The stored value is the airway's position in Airways, not its
                             // Number. Readers must index Airways with it, as the debug dump below
                             // does.
-                            Junctions[iJcnt].OutgoingAirways.Add(iAWcnt);
+                            Junctions[iJcnt].OutboundAirways.Add(iAWcnt);
                         }
 
                         // This is a separate if rather than an else. An airway that starts and
@@ -291,7 +291,7 @@ namespace MELVANIA
                         // incoming there.
                         if (tmpJunctionNumber == tmpAirwayEndJString)
                         {
-                            Junctions[iJcnt].IncomingAirways.Add(iAWcnt);
+                            Junctions[iJcnt].InboundAirways.Add(iAWcnt);
                         }
                     }
                 }
@@ -304,9 +304,9 @@ namespace MELVANIA
                 {
                     int tmpJnxNumber = Junctions[iAW].Number;
                     dbgNGOUTmsg += tmpJnxNumber.ToString("0") + ": ";
-                    for (int j = 0; j < Junctions[iAW].OutgoingAirways.Count; j++)
+                    for (int j = 0; j < Junctions[iAW].OutboundAirways.Count; j++)
                     {
-                        int tmpAirwayNumber = Airways[Junctions[iAW].OutgoingAirways[j]].Number;
+                        int tmpAirwayNumber = Airways[Junctions[iAW].OutboundAirways[j]].Number;
                         dbgNGOUTmsg += tmpAirwayNumber.ToString("0") + " ";
                     }
                     dbgNGOUTmsg += Environment.NewLine;
@@ -318,9 +318,9 @@ namespace MELVANIA
                 {
                     int tmpJnxNumber = Junctions[iAW].Number;
                     dbgNGINmsg += tmpJnxNumber.ToString("0") + ": ";
-                    for (int j = 0; j < Junctions[iAW].IncomingAirways.Count; j++)
+                    for (int j = 0; j < Junctions[iAW].InboundAirways.Count; j++)
                     {
-                        int tmpAirwayNumber = Airways[Junctions[iAW].IncomingAirways[j]].Number;
+                        int tmpAirwayNumber = Airways[Junctions[iAW].InboundAirways[j]].Number;
                         dbgNGINmsg += tmpAirwayNumber.ToString("0") + " ";
                     }
                     dbgNGINmsg += Environment.NewLine;

@@ -32,7 +32,7 @@ namespace MELVANIA
           // Both temperatures get 460 added, putting them on the absolute Rankine scale. The
           // stored resistance is the standard value scaled by the square of their ratio. Example:
           // 80 and 60 give 540 and 520, and 2.0 × (540/520)² ≈ 2.157.
-          double airwayTemperature = (this.Airways[normalIndex].InitialFlowRate + 460);
+          double airwayTemperature = (this.Airways[normalIndex].Temperature + 460);
           double airwayTemperatureSquared = Module1.Power(airwayTemperature, 2);
           double absoluteReferenceTemperature = (this.ReferenceTemperature + 460);
           double referenceTemperatureSquared = Module1.Power(absoluteReferenceTemperature, 2);
@@ -44,7 +44,7 @@ namespace MELVANIA
           for (int fanIndex = 0; fanIndex < this.NumOfFans; fanIndex++) {
             if ((this.Fans[fanIndex].AirwayNo == normalEvent.AirwayNo)) {
               this.Fans.RemoveAt(fanIndex);
-              if ((this.pd == MFirePhase.MFire2)) {
+              if ((this.phase == MFirePhase.MFire2)) {
                 this.pg = 1;
               }
               // NumOfFans must stay equal to the number of entries in Fans, because later code
@@ -53,11 +53,11 @@ namespace MELVANIA
               break;
             }
           }
-          if ((this.pd == MFirePhase.MFire2)) {
+          if ((this.phase == MFirePhase.MFire2)) {
             COutput.OutMsg("\r\n\r\n * ATTENTION *  AIRWAY " 
                   + this.AlignRight(this.Airways[normalIndex].Number.ToString("0"), 4) 
                   + " BECAME AN ORDINARY AIRWAY WITH\r\n");
-            double resistance = this.ConvertUnits(ConversionType.Resistance, this.Airways[normalIndex].WetBulbTemperature, this.Units2);
+            double resistance = this.ConvertUnits(ConversionType.Resistance, this.Airways[normalIndex].WetBulbTemperature, this.OutputUnits);
             COutput.OutMsg(" R =" 
                   + this.AlignRight(resistance.ToString(".000"), 9) 
                   + " AT" 
@@ -89,7 +89,7 @@ namespace MELVANIA
           // A single data point does not build a curve. Any fan record on the airway is dropped,
           // and the branch becomes a fixed-pressure fan.
           if ((pointCount == 1)) {
-            double fixedPressure = fanEvent.Count;
+            double fixedPressure = fanEvent.Data[0].PressureData;
             for (int fanIndex = 0; fanIndex < this.NumOfFans; fanIndex++) {
               if ((this.Fans[fanIndex].AirwayNo == fanEvent.AirwayNo)) {
                 this.Fans.RemoveAt(fanIndex);
@@ -99,7 +99,7 @@ namespace MELVANIA
             }
             this.Airways[fanAirwayIndex].Type = AirwayType.Fan;
             this.Airways[fanAirwayIndex].Resistance = fixedPressure;
-            if ((this.pd == MFirePhase.MFire2)) {
+            if ((this.phase == MFirePhase.MFire2)) {
               COutput.OutMsg("\r\n * ATTENTION *  AIRWAY " 
                     + fanEvent.AirwayNo 
                     + " BECAME A FAN BRANCH WITH PRESSURE\r\n");
@@ -127,7 +127,7 @@ namespace MELVANIA
                 this.Fans[fanIndex].CurveCoefficients[pointIndex] = airFlows[pointIndex];
                 this.Fans[fanIndex].FlowPoints[pointIndex] = pressures[pointIndex];
               }
-              if ((this.pd == MFirePhase.MFire2)) {
+              if ((this.phase == MFirePhase.MFire2)) {
                 // The report index is recorded only in MFire2, because only that phase prints the
                 // curve. In other phases it stays 0.
                 reportFanIndex = fanIndex;
@@ -137,7 +137,7 @@ namespace MELVANIA
             }
           }
           if (!fanUpdated) {
-            if (((this.pd == MFirePhase.MFire2) 
+            if (((this.phase == MFirePhase.MFire2) 
                   && (this.NumOfFans == 0))) {
               this.pg = 1;
             }
@@ -145,7 +145,7 @@ namespace MELVANIA
             // including the new fan. When the limit is exceeded, the count is restored.
             this.NumOfFans = (this.NumOfFans + 1);
             if ((this.NumOfFans > 30)) {
-              if ((this.pd == MFirePhase.MFire2)) {
+              if ((this.phase == MFirePhase.MFire2)) {
                 COutput.OutMsg("* WARNING *  NUMBER OF FANS BECAME EXCESSIVE (MORE THAN " 
                       + 30.ToString() 
                       + "), FAN IN\r\n" 
@@ -187,7 +187,7 @@ namespace MELVANIA
             this.Airways[fanAirwayIndex].Type = AirwayType.Fan;
             this.Fans[(this.NumOfFans - 1)].AirwayNo = this.Airways[fanAirwayIndex].Number;
             this.Fans[(this.NumOfFans - 1)].DataCount = pointCount;
-            if ((this.pd == MFirePhase.MFire2)) {
+            if ((this.phase == MFirePhase.MFire2)) {
               this.Fans[(this.NumOfFans - 1)].PolynomialDegree = 0;
               this.Fans[(this.NumOfFans - 1)].FittingOrder = fanAirwayIndex;
             }
@@ -197,12 +197,12 @@ namespace MELVANIA
               this.Fans[(this.NumOfFans - 1)].CurveCoefficients[pointIndex] = airFlows[pointIndex];
               this.Fans[(this.NumOfFans - 1)].FlowPoints[pointIndex] = pressures[pointIndex];
             }
-            if ((this.pd == MFirePhase.MFire2)) {
+            if ((this.phase == MFirePhase.MFire2)) {
               this.pg = 1;
               reportFanIndex = (this.NumOfFans - 1);
             }
           }
-          if ((this.pd == MFirePhase.MFire2)) {
+          if ((this.phase == MFirePhase.MFire2)) {
             COutput.OutMsg("\r\n\r\n * ATTENTION *  THE FOLLOWING CHARACTERISTICS FOR FAN " 
                   + fanEvent.AirwayNo 
                   + "\r\n" 
@@ -217,8 +217,8 @@ namespace MELVANIA
             }
             COutput.OutMsg("\r\n");
             for (int pointIndex = 0; pointIndex < pointCount; pointIndex++) {
-              double pressure = this.ConvertUnits(ConversionType.Pressure, this.Fans[reportFanIndex].FlowPoints[pointIndex], this.Units2);
-              double airFlow = this.ConvertUnits(ConversionType.Airflow, this.Fans[reportFanIndex].CurveCoefficients[pointIndex], this.Units2);
+              double pressure = this.ConvertUnits(ConversionType.Pressure, this.Fans[reportFanIndex].FlowPoints[pointIndex], this.OutputUnits);
+              double airFlow = this.ConvertUnits(ConversionType.Airflow, this.Fans[reportFanIndex].CurveCoefficients[pointIndex], this.OutputUnits);
               COutput.OutMsg(this.AlignRight(airFlow.ToString("0"), 7) 
                     + "." 
                     + this.AlignRight(pressure.ToString(".00"), 7));
@@ -245,8 +245,8 @@ namespace MELVANIA
           double heatPerCuFtO2 = fireEvent.HeatPerCuFtO2;
           double standardAirFlow = fireEvent.StandardAirFlow;
           double transitionTime = fireEvent.TransitionTime;
-          if (((this.pd == MFirePhase.MFire2) 
-                || (this.pd == MFirePhase.MFire1B))) {
+          if (((this.phase == MFirePhase.MFire2) 
+                || (this.phase == MFirePhase.MFire1B))) {
             // In MFire2 and MFire1B, a transition time below 1E-05 is raised to 1E-05. This keeps
             // the time from being zero or negative.
             if ((transitionTime < 1E-05)) {
@@ -265,14 +265,14 @@ namespace MELVANIA
               this.Fires[fireIndex].HeatPerCuFtO2 = heatPerCuFtO2;
               this.Fires[fireIndex].StandardAirFlow = standardAirFlow;
               this.Fires[fireIndex].TransitionTime = transitionTime;
-              if ((this.pd == MFirePhase.MFire2)) {
+              if ((this.phase == MFirePhase.MFire2)) {
                 reportFireIndex = fireIndex;
               }
               isNewFire = false;
             }
           }
           if (!isNewFire) {
-            if ((this.pd == MFirePhase.MFire2)) {
+            if ((this.phase == MFirePhase.MFire2)) {
               COutput.OutMsg("\r\n * ATTENTION *  AIRWAY " 
                     + this.Airways[fireAirwayIndex].Number 
                     + " ALREADY CONTAINS A FIRE SOURCE\r\n" 
@@ -288,7 +288,7 @@ namespace MELVANIA
             this.NumOfFires = (this.NumOfFires + 1);
             if ((this.NumOfFires > 30)) {
               this.NumOfFires = (this.NumOfFires - 1);
-              if ((this.pd == MFirePhase.MFire2)) {
+              if ((this.phase == MFirePhase.MFire2)) {
                 COutput.OutMsg("* WARNING *  NUMBER OF FIRE SOURCES BECAME EXCESSIVE.  SPECIFIED\r\n");
                 COutput.OutMsg("CONDITION CHANGE IN TIME TABLE IGNORED.\r\n");
               }
@@ -305,11 +305,11 @@ namespace MELVANIA
             newFire.StandardAirFlow = standardAirFlow;
             newFire.TransitionTime = transitionTime;
             this.Fires.Add(newFire);
-            if ((this.pd == MFirePhase.MFire2)) {
+            if ((this.phase == MFirePhase.MFire2)) {
               reportFireIndex = (this.NumOfFires - 1);
             }
           }
-          if ((this.pd == MFirePhase.MFire2)) {
+          if ((this.phase == MFirePhase.MFire2)) {
             // The airway type is changed only in MFire2.
             this.Airways[fireAirwayIndex].Type = AirwayType.Junction;
           }
@@ -318,10 +318,10 @@ namespace MELVANIA
             // same 30 into the output units to state the limit.
             if ((((this.Airways[airwayIndex].Number == fireEvent.AirwayNo) 
                       && (this.Airways[airwayIndex].Length > 30)) 
-                      && (this.pd == MFirePhase.MFire2))) {
-              EngineeringUnits units = this.Units2;
+                      && (this.phase == MFirePhase.MFire2))) {
+              EngineeringUnits units = this.OutputUnits;
               if ((units == EngineeringUnits.English)) {
-                double length = this.ConvertUnits(ConversionType.Length, this.Airways[airwayIndex].Length, this.Units2);
+                double length = this.ConvertUnits(ConversionType.Length, this.Airways[airwayIndex].Length, this.OutputUnits);
                 COutput.OutMsg("\r\n\r\n * ATTENTION *  AIRWAY" 
                       + this.AlignRight(this.Airways[airwayIndex].Number.ToString("0"), 5) 
                       + " OF LENGTH " 
@@ -335,7 +335,7 @@ namespace MELVANIA
               }
               else {
                 double lengthLimit = this.ConvertUnits(ConversionType.Length, 30, units);
-                double length = this.ConvertUnits(ConversionType.Length, this.Airways[airwayIndex].Length, this.Units2);
+                double length = this.ConvertUnits(ConversionType.Length, this.Airways[airwayIndex].Length, this.OutputUnits);
                 COutput.OutMsg("\r\n\r\n * ATTENTION *  AIRWAY" 
                       + this.AlignRight(this.Airways[airwayIndex].Number.ToString("0"), 5) 
                       + " OF LENGTH " 
@@ -351,7 +351,7 @@ namespace MELVANIA
               }
             }
           }
-          if ((this.pd == MFirePhase.MFire2)) {
+          if ((this.phase == MFirePhase.MFire2)) {
             COutput.OutMsg("\r\n\r\n * ATTENTION *  BRANCH" 
                   + this.AlignRight(fireEvent.AirwayNo.ToString("0"), 5) 
                   + " CAUGHT IN FIRE AT" 
@@ -364,13 +364,13 @@ namespace MELVANIA
                   + "  PARAMETERS AS FOLLOWS:\r\n\r\n");
             COutput.OutMsg("      FIXED-HEAT-INPUT       OXYGEN-RICH       FUEL-RICH\r\n");
             COutput.OutMsg(" FLOWRATE    CONC.    HEAT       (%)      FUME P O2  HEAT PO2    REF. Q\r\n\r\n");
-            double referenceFlow = this.ConvertUnits(ConversionType.Airflow, this.Fires[reportFireIndex].StandardAirFlow, this.Units2);
-            double heatPerO2 = this.ConvertUnits(ConversionType.HeatPerCuFtO2, this.Fires[reportFireIndex].HeatPerCuFtO2, this.Units2);
-            double fumePerO2 = this.ConvertUnits(ConversionType.ContamPerCuFtO2, this.Fires[reportFireIndex].ContamPerCuFtO2, this.Units2);
-            double oxygenConcentration = this.ConvertUnits(ConversionType.Concentration, this.Fires[reportFireIndex].O2ConcLeavingFire, this.Units2);
-            double heat = this.ConvertUnits(ConversionType.HeatInput, this.Fires[reportFireIndex].HeatInput, this.Units2);
-            double concentration = this.ConvertUnits(ConversionType.Concentration, this.Fires[reportFireIndex].ContamConcentration, this.Units2);
-            double flowRate = this.ConvertUnits(ConversionType.ContamPerCuFtO2, this.Fires[reportFireIndex].ContamFlowRate, this.Units2);
+            double referenceFlow = this.ConvertUnits(ConversionType.Airflow, this.Fires[reportFireIndex].StandardAirFlow, this.OutputUnits);
+            double heatPerO2 = this.ConvertUnits(ConversionType.HeatPerCuFtO2, this.Fires[reportFireIndex].HeatPerCuFtO2, this.OutputUnits);
+            double fumePerO2 = this.ConvertUnits(ConversionType.ContamPerCuFtO2, this.Fires[reportFireIndex].ContamPerCuFtO2, this.OutputUnits);
+            double oxygenConcentration = this.ConvertUnits(ConversionType.Concentration, this.Fires[reportFireIndex].O2ConcLeavingFire, this.OutputUnits);
+            double heat = this.ConvertUnits(ConversionType.HeatInput, this.Fires[reportFireIndex].HeatInput, this.OutputUnits);
+            double concentration = this.ConvertUnits(ConversionType.Concentration, this.Fires[reportFireIndex].ContamConcentration, this.OutputUnits);
+            double flowRate = this.ConvertUnits(ConversionType.ContamPerCuFtO2, this.Fires[reportFireIndex].ContamFlowRate, this.OutputUnits);
             COutput.OutMsg(" " 
                   + this.AlignRight((flowRate.ToString("0.") + "."), 8) 
                   + " " 
@@ -416,7 +416,7 @@ namespace MELVANIA
               // The airway type is reset only when a fire was found on it. If no fire is found,
               // the event changes nothing and prints nothing.
               this.Airways[clearAirwayIndex].Type = 0;
-              if ((this.pd == MFirePhase.MFire2)) {
+              if ((this.phase == MFirePhase.MFire2)) {
                 COutput.OutMsg("\r\n * ATTENTION *  FIRE " 
                       + clearEvent.AirwayNo 
                       + " CEESED AT " 
@@ -435,9 +435,9 @@ namespace MELVANIA
           // a TimeAfterEvent of 30 allow steps up to 90.
           if (((newTimeIncrement > 0.001) 
                 && (newTimeIncrement <= ((this.TimeSpan * 60) - this.TimeAfterEvent)))) {
-            if ((this.pd == MFirePhase.MFire2)) {
+            if ((this.phase == MFirePhase.MFire2)) {
               COutput.OutMsg(" * ATTENTION *  SIMULATION STEP WAS CHANGED FROM " 
-                    + string.Format("{0:0000.00}", this.pm) 
+                    + string.Format("{0:0000.00}", this.savedTimeIncrement) 
                     + " TO " 
                     + string.Format("{0:0000.00}", newTimeIncrement) 
                     + " AT " 
@@ -445,9 +445,9 @@ namespace MELVANIA
                     + " MINS. AFTER EVENT.\r\n");
             }
             this.TimeIncrement = newTimeIncrement;
-            this.pm = newTimeIncrement;
+            this.savedTimeIncrement = newTimeIncrement;
           }
-          else if ((this.pd == MFirePhase.MFire2)) {
+          else if ((this.phase == MFirePhase.MFire2)) {
             COutput.OutMsg("* WARNING *  INVALID SIMULATION STEP (" 
                   + string.Format("{0:0000.00}", newTimeIncrement) 
                   + ") IGNORED\r\n");

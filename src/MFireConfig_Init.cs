@@ -54,7 +54,7 @@ namespace MELVANIA
             double ReferenceTemperature2 = ReferenceTemperature;
             if (ReferenceTemperature2 > 110.0)
             {
-                if (pr == EngineeringUnits.Imperial)
+                if (OutputUnits == EngineeringUnits.Imperial)
                 {
                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  REF. TEMPERATURE GREATER THAN 110.0 DEF.F\r\n");
                 }
@@ -83,7 +83,7 @@ namespace MELVANIA
                 double num3 = System.Math.Abs((referenceDensity - num2) / num2);
                 if (num3 > 0.7)
                 {
-                    if (pr == EngineeringUnits.Imperial)
+                    if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         // The value is converted to the display units only for the message. The
                         // stored density keeps its internal value.
@@ -92,21 +92,21 @@ namespace MELVANIA
                     }
                     else
                     {
-                        double num5 = this.a(ConversionType.Density, referenceDensity, pr);
+                        double num5 = this.a(ConversionType.Density, referenceDensity, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + num5.ToString("0.00000000") + " KG/M3\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
                 if (num3 > 0.5)
                 {
-                    if (pr == EngineeringUnits.Imperial)
+                    if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         double num6 = this.a(ConversionType.Density, referenceDensity, EngineeringUnits.Imperial);
                         CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + num6.ToString("0.00000000") + " LBM/FT3\r\n", isInitializing);
                     }
                     else
                     {
-                        double num7 = this.a(ConversionType.Density, referenceDensity, pr);
+                        double num7 = this.a(ConversionType.Density, referenceDensity, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + num7.ToString("0.00000000") + " KG/M3\r\n", isInitializing);
                     }
                 }
@@ -200,17 +200,17 @@ namespace MELVANIA
                 // here and is handled by the size checks that follow.
                 if (Airways[i].FrictionFactor < 0.0)
                 {
-                    if (pr == EngineeringUnits.Imperial)
+                    if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         double num29 = Airways[i].FrictionFactor;
-                        double num30 = this.a(ConversionType.FrictionFactor, num29, pr);
+                        double num30 = this.a(ConversionType.FrictionFactor, num29, OutputUnits);
                         int num31 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + num31.ToString("0") + ".    CURRENT INPUT = " + num30.ToString("0.00000000") + " LBM*MIN2/FT4\r\n", isInitializing);
                     }
                     else
                     {
                         double num32 = Airways[i].FrictionFactor;
-                        double num33 = this.a(ConversionType.FrictionFactor, num32, pr);
+                        double num33 = this.a(ConversionType.FrictionFactor, num32, OutputUnits);
                         int num31 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + num31.ToString("0") + ".    CURRENT INPUT = " + num33.ToString("0.00000000") + " KG/M3\r\n", isInitializing);
                     }
@@ -218,17 +218,17 @@ namespace MELVANIA
                 }
                 if (Airways[i].Length < 0.0)
                 {
-                    if (pr == EngineeringUnits.Imperial)
+                    if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         double num34 = Airways[i].Length;
-                        double num35 = this.a(ConversionType.Length, num34, pr);
+                        double num35 = this.a(ConversionType.Length, num34, OutputUnits);
                         int num36 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Length' FOR AIRWAY " + num36.ToString("0") + ".    CURRENT INPUT = " + num35.ToString("0.00000000") + " FT\r\n", isInitializing);
                     }
                     else
                     {
                         double num37 = Airways[i].Length;
-                        double num38 = this.a(ConversionType.Length, num37, pr);
+                        double num38 = this.a(ConversionType.Length, num37, OutputUnits);
                         int num39 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Length' FOR AIRWAY " + num39.ToString("0") + ".    CURRENT INPUT = " + num38.ToString("0.00000000") + " M\r\n", isInitializing);
                     }
@@ -236,17 +236,17 @@ namespace MELVANIA
                 }
                 if (Airways[i].CrossSectionalArea < 0.0)
                 {
-                    if (pr == EngineeringUnits.Imperial)
+                    if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         double num40 = Airways[i].CrossSectionalArea;
-                        double num41 = this.a(ConversionType.Area, num40, pr);
+                        double num41 = this.a(ConversionType.Area, num40, OutputUnits);
                         int num42 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'CrossSectionalArea' FOR AIRWAY " + num42.ToString("0") + ".    CURRENT INPUT = " + num41.ToString("0.00000000") + " FT2\r\n", isInitializing);
                     }
                     else
                     {
                         double num43 = Airways[i].CrossSectionalArea;
-                        double num44 = this.a(ConversionType.Area, num43, pr);
+                        double num44 = this.a(ConversionType.Area, num43, OutputUnits);
                         int num45 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'CrossSectionalArea' FOR AIRWAY " + num45.ToString("0") + ".    CURRENT INPUT = " + num44.ToString("0.00000000") + " M2\r\n", isInitializing);
                     }
@@ -254,17 +254,17 @@ namespace MELVANIA
                 }
                 if (Airways[i].Perimeter < 0.0)
                 {
-                    if (pr == EngineeringUnits.Imperial)
+                    if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         double num46 = Airways[i].Perimeter;
-                        double num47 = this.a(ConversionType.Length, num46, pr);
+                        double num47 = this.a(ConversionType.Length, num46, OutputUnits);
                         int num48 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Perimeter' FOR AIRWAY " + num48.ToString("0") + ".    CURRENT INPUT = " + num47.ToString("0.00000000") + " FT\r\n", isInitializing);
                     }
                     else
                     {
                         double num49 = Airways[i].Perimeter;
-                        double num50 = this.a(ConversionType.Length, num49, pr);
+                        double num50 = this.a(ConversionType.Length, num49, OutputUnits);
                         int num51 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Perimeter' FOR AIRWAY " + num51.ToString("0") + ".    CURRENT INPUT = " + num50.ToString("0.00000000") + " M\r\n", isInitializing);
                     }
@@ -275,58 +275,58 @@ namespace MELVANIA
                 // naming the bad value or values.
                 if (Airways[i].CrossSectionalArea <= 0.01 && Airways[i].Perimeter <= 0.01)
                 {
-                    if (pr == EngineeringUnits.Imperial)
+                    if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         int num52 = Airways[i].Number;
                         double num53 = Airways[i].Perimeter;
-                        double num54 = this.a(ConversionType.Length, num53, pr);
+                        double num54 = this.a(ConversionType.Length, num53, OutputUnits);
                         double num55 = Airways[i].CrossSectionalArea;
-                        double num56 = this.a(ConversionType.Area, num55, pr);
+                        double num56 = this.a(ConversionType.Area, num55, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num56.ToString("0.00000000") + " FT2) AND " + " 'Perimeter' (" + num54.ToString("0.00000000") + " FT) FOR AIRWAY " + num52.ToString("0") + " ARE UNREASONABLE.\r\n", isInitializing);
                     }
                     else
                     {
                         int num58 = Airways[i].Number;
                         double num59 = Airways[i].Perimeter;
-                        double num60 = this.a(ConversionType.Length, num59, pr);
+                        double num60 = this.a(ConversionType.Length, num59, OutputUnits);
                         double num61 = Airways[i].CrossSectionalArea;
-                        double num62 = this.a(ConversionType.Area, num61, pr);
+                        double num62 = this.a(ConversionType.Area, num61, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num62.ToString("0.00000000") + " M2) AND " + " 'Perimeter' (" + num60.ToString("0.00000000") + " M) FOR AIRWAY " + num58.ToString("0") + " ARE UNREASONABLE.\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
                 if (Airways[i].CrossSectionalArea <= 0.01 && Airways[i].Perimeter > 0.01)
                 {
-                    if (pr == EngineeringUnits.Imperial)
+                    if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         int num64 = Airways[i].Number;
                         double num65 = Airways[i].CrossSectionalArea;
-                        double num66 = this.a(ConversionType.Area, num65, pr);
+                        double num66 = this.a(ConversionType.Area, num65, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num66.ToString("0.00000000") + " FT2) FOR AIRWAY " + num64.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     else
                     {
                         int num68 = Airways[i].Number;
                         double num69 = Airways[i].CrossSectionalArea;
-                        double num70 = this.a(ConversionType.Area, num69, pr);
+                        double num70 = this.a(ConversionType.Area, num69, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num70.ToString("0.00000000") + " M2) FOR AIRWAY " + num68.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
                 if (Airways[i].CrossSectionalArea > 0.01 && Airways[i].Perimeter <= 0.01)
                 {
-                    if (pr == EngineeringUnits.Imperial)
+                    if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         int num72 = Airways[i].Number;
                         double num73 = Airways[i].Perimeter;
-                        double num74 = this.a(ConversionType.Length, num73, pr);
+                        double num74 = this.a(ConversionType.Length, num73, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'Perimeter' (" + num74.ToString("0.00000000") + " FT) FOR AIRWAY " + num72.ToString("0") + " IS UNREASONABLE.\r\n", true);
                     }
                     else
                     {
                         int num76 = Airways[i].Number;
                         double num77 = Airways[i].Perimeter;
-                        double num78 = this.a(ConversionType.Length, num77, pr);
+                        double num78 = this.a(ConversionType.Length, num77, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'Perimeter' (" + num78.ToString("0.00000000") + " M) FOR AIRWAY " + num76.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
@@ -335,17 +335,17 @@ namespace MELVANIA
                 // before the general negative-flow reset below can zero it.
                 if (Airways[i].Type == -1 && Airways[i].FlowRate < 1.0)
                 {
-                    if (pr == EngineeringUnits.Imperial)
+                    if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         double num80 = Airways[i].FlowRate;
-                        double num81 = this.a(ConversionType.Airflow, num80, pr);
+                        double num81 = this.a(ConversionType.Airflow, num80, OutputUnits);
                         int num82 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE SPECIFIED FIXED AIRFLOW FOR AIRWAY " + num82.ToString("0") + " WAS\r\n UNLIKELY SMALL OR NEGATIVE.  INPUT OF Q WAS " + this.a(num81.ToString("0.0"), 12) + " FT3/MIN\r\n", isInitializing);
                     }
                     else
                     {
                         double num83 = Airways[i].FlowRate;
-                        double num84 = this.a(ConversionType.Airflow, num83, pr);
+                        double num84 = this.a(ConversionType.Airflow, num83, OutputUnits);
                         int num85 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE SPECIFIED FIXED AIRFLOW FOR AIRWAY " + num85.ToString("0") + " WAS\r\n UNLIKELY SMALL OR NEGATIVE.  INPUT OF Q WAS " + this.a(num84.ToString("0.0"), 12) + " M3/SEC\r\n", isInitializing);
                     }
@@ -357,7 +357,7 @@ namespace MELVANIA
                 {
                     double num86 = Airways[i].FlowRate;
                     Airways[i].FlowRate = 0.0;
-                    if (pr == EngineeringUnits.Imperial)
+                    if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         int num87 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + num87.ToString("0") + " is " + num86 + " and less than " + 0.0 + ".\n");
@@ -367,11 +367,11 @@ namespace MELVANIA
                     else
                     {
                         int num93 = Airways[i].Number;
-                        double num90 = this.a(ConversionType.Airflow, 0.0, pr);
-                        double num92 = this.a(ConversionType.Airflow, num86, pr);
+                        double num90 = this.a(ConversionType.Airflow, 0.0, OutputUnits);
+                        double num92 = this.a(ConversionType.Airflow, num86, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + num93.ToString("0") + " is " + num92 + " and less than " + num90.ToString() + ".\n");
                         int num94 = Airways[i].Number;
-                        double num96 = this.a(ConversionType.Airflow, 0.0, pr);
+                        double num96 = this.a(ConversionType.Airflow, 0.0, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + num94.ToString("0") + " HAS BEEN SET TO " + num96.ToString() + ".\n");
                     }
                 }
@@ -393,7 +393,7 @@ namespace MELVANIA
                 }
                 // Stores the final resistance, given or computed, in b. This runs for every airway
                 // that reaches this point, whatever its type.
-                Airways[i].b = Airways[i].Resistance;
+                Airways[i].WetBulbTemperature = Airways[i].Resistance;
             }
             // Junction data and fan curves are checked only when junctions are not omitted.
             if (OmitJunctions <= 0)
@@ -413,39 +413,39 @@ namespace MELVANIA
                     // warning.
                     if (Junctions[num102].CH4InitialConc < 0.0 || Junctions[num102].CH4InitialConc > 100.0)
                     {
-                        if (pr == EngineeringUnits.Imperial)
+                        if (OutputUnits == EngineeringUnits.Imperial)
                         {
                             int num105 = Junctions[num102].Number;
-                            double num106 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, pr);
+                            double num106 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
                             CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CH4InitialConc' (" + num106.ToString("0.00000000") + " %) FOR JUNCTION " + num105.ToString("0") + " IS INVALID.  IT MUST BE WITHIN 0.0 (NO CH4) AND 100.0 (PURE CH4).\r\n", isInitializing);
                         }
                         else
                         {
                             int num107 = Junctions[num102].Number;
-                            double num108 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, pr);
+                            double num108 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
                             CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CH4InitialConc' (" + num108.ToString("0.00000000") + " %) FOR JUNCTION " + num107.ToString("0") + " IS INVALID.  IT MUST BE WITHIN 0.0 (NO CH4) AND 100.0 (PURE CH4).\r\n", isInitializing);
                         }
                         return ValidationSuccessful;
                     }
                     if (Junctions[num102].CH4InitialConc > 5.0)
                     {
-                        if (pr == EngineeringUnits.Imperial)
+                        if (OutputUnits == EngineeringUnits.Imperial)
                         {
                             int num109 = Junctions[num102].Number;
-                            double num110 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, pr);
+                            double num110 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
                             CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF CH4 CONCENTRATION" + this.a(num110.ToString("0.0"), 6) + " %\r\n AT JUNCTION " + this.a(num109.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
                         }
                         else
                         {
                             int num111 = Junctions[num102].Number;
-                            double num112 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, pr);
+                            double num112 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
                             CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'CH4InitialConc' (" + this.a(num112.ToString("0.0"), 6) + " %\r\n AT JUNCTION " + this.a(num111.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
                         }
                     }
                     // Junction temperatures more than 50 from 75 only produce a warning.
                     if (Module1.a(Junctions[num102].Temperature - 75.0) > 50.0)
                     {
-                        if (pr == EngineeringUnits.Imperial)
+                        if (OutputUnits == EngineeringUnits.Imperial)
                         {
                             int num113 = Junctions[num102].Number;
                             double num114 = this.a(ConversionType.Temperature, Junctions[num102].Temperature);
@@ -538,7 +538,7 @@ namespace MELVANIA
                         }
                         if (Airways[num133].Resistance < 0.0)
                         {
-                            if (pr == EngineeringUnits.Imperial)
+                            if (OutputUnits == EngineeringUnits.Imperial)
                             {
                                 double num136 = Airways[num133].Resistance;
                                 int num137 = Airways[num133].Number;
@@ -555,7 +555,7 @@ namespace MELVANIA
                         // A pressure above 18 is accepted with a warning.
                         if (Airways[num133].Resistance > 18.0)
                         {
-                            if (pr == EngineeringUnits.Imperial)
+                            if (OutputUnits == EngineeringUnits.Imperial)
                             {
                                 double num140 = Airways[num133].Resistance;
                                 int num141 = Airways[num133].Number;
@@ -798,7 +798,7 @@ namespace MELVANIA
             double pressureDropWarningLimit = PressureDropWarningLimit;
             if (pressureDropWarningLimit < num180 || pressureDropWarningLimit > num181)
             {
-                if (pr == InputUnits)
+                if (OutputUnits == InputUnits)
                 {
                     double num182 = pressureDropWarningLimit;
                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'PressureDropWarningLimit'.    CURRENT INPUT = " + num182.ToString("0.00000000") + "\r\n", isInitializing);

@@ -219,7 +219,7 @@ namespace MELVANIA
 				if (index < NumOfAirways)
 				{
 					startJunctions[index] = Airways[index].StartJunction;
-					endJunctions[index] = Airways[index].EndJunctionNumber;
+					endJunctions[index] = Airways[index].EndJunction;
 					types[index] = Airways[index].Type;
 					resistances[index] = Airways[index].Resistance;
 					flowRates[index] = Airways[index].FlowRate;
@@ -240,7 +240,7 @@ namespace MELVANIA
 				if (index < NumOfAirways)
 				{
 					Airways[index].StartJunction = startJunctions[index];
-					Airways[index].EndJunctionNumber = endJunctions[index];
+					Airways[index].EndJunction = endJunctions[index];
 					Airways[index].Type = types[index];
 					Airways[index].Resistance = resistances[index];
 					Airways[index].FlowRate = flowRates[index];
@@ -392,7 +392,7 @@ namespace MELVANIA
 				fanPressure = Fans[fanIndex].FanRegression.Evaluate(PolynomialFit.LowerBound);
 				if (fanPressure <= 0.0)
 				{
-					fanPressure = Fans[fanIndex].PressurePoints[0];
+					fanPressure = Fans[fanIndex].FlowPoints[0];
 					string str = "\r\n The input flow rate of " + flowRate.ToString(" #.0000000E+00") + " is beyond the fan curve for fan in airway " + Fans[fanIndex].AirwayNo + " reverting to the first input value of ";
 					string output = str + fanPressure.ToString(" #.0000000E+00") + " please check this fan data \r\n";
 					COutput.OutMsg(output);
@@ -427,13 +427,13 @@ namespace MELVANIA
 			}
 			// The -5 code marks a curve-based fan result. CalculateFanFirstPoint sends -6 for the
 			// same message.
-			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertValue(ConversionType.Airflow, flowRate, Units) + "," + ConvertValue(ConversionType.Pressure, tPs, Units) + "," + ConvertValue(ConversionType.Temperature, tr, Units) + "," + (-5).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
+			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertValue(ConversionType.Airflow, flowRate, OutputUnits) + "," + ConvertValue(ConversionType.Pressure, tPs, OutputUnits) + "," + ConvertValue(ConversionType.Temperature, tr, OutputUnits) + "," + (-5).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
 		}
 
 		private void CalculateFanFirstPoint(int fanIndex, double flowRate, ref double tPs, double tr, bool bArmflang)
 		{
 			// Uses the first input pressure point directly, without evaluating the fan curve.
-			tPs = Fans[fanIndex].PressurePoints[0];
+			tPs = Fans[fanIndex].FlowPoints[0];
 			Fans[fanIndex].PressureSlope = 1E-07;
 			if (!bArmflang)
 			{
@@ -448,7 +448,7 @@ namespace MELVANIA
 			{
 				armFlag = 0;
 			}
-			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertValue(ConversionType.Airflow, flowRate, Units) + "," + ConvertValue(ConversionType.Pressure, tPs, Units) + "," + ConvertValue(ConversionType.Temperature, tr, Units) + "," + (-6).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
+			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertValue(ConversionType.Airflow, flowRate, OutputUnits) + "," + ConvertValue(ConversionType.Pressure, tPs, OutputUnits) + "," + ConvertValue(ConversionType.Temperature, tr, OutputUnits) + "," + (-6).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
 		}
 
 		private void ComputeTotalNvp()
