@@ -370,7 +370,7 @@ namespace MELVANIA
             double oxygenConcentration = this.ConvertUnits(ConversionType.Concentration, this.Fires[reportFireIndex].O2ConcLeavingFire, this.OutputUnits);
             double heat = this.ConvertUnits(ConversionType.HeatInput, this.Fires[reportFireIndex].HeatInput, this.OutputUnits);
             double concentration = this.ConvertUnits(ConversionType.Concentration, this.Fires[reportFireIndex].ContamConcentration, this.OutputUnits);
-            double flowRate = this.ConvertUnits(ConversionType.ContamPerCuFtO2, this.Fires[reportFireIndex].ContamFlowRate, this.OutputUnits);
+            double flowRate = this.ConvertUnits(ConversionType.Airflow, this.Fires[reportFireIndex].ContamFlowRate, this.OutputUnits);
             COutput.OutMsg(" " 
                   + this.AlignRight((flowRate.ToString("0.") + "."), 8) 
                   + " " 

@@ -4,9 +4,9 @@ public class EventTests
 {
     private static readonly (double, double)[] Curve = { (20000, 4.0), (50000, 3.0), (80000, 1.0) };
 
-    // Two equal parallel airways between an intake and a return, and a fan that closes the circuit.
+    // Two equal parallel airways in 80 F air between an intake and a return, and a fan that closes the circuit.
     private static Config Timed() => new Config().Set("NetworkOnly", 0).Set("TimeIntervalForReport", 5)
-        .Junction(1).Junction(2).Junction(3)
+        .Junction(1).Junction(2, temperature: 80).Junction(3)
         .Airway(1, 1, 2, 1.0).Airway(2, 2, 3, 2.0).Airway(3, 2, 3, 2.0).Airway(4, 3, 1, 0.0, type: 1)
         .Fan(4, Curve);
 
@@ -37,13 +37,26 @@ public class EventTests
         Assert.Contains(" * ATTENTION *  FIRE 2 CEESED AT 0045.00 MIN.", result.Output);
         Assert.EndsWith("\"NON-STEADY STATE SIMULATION OUTPUT\"" + Environment.NewLine, result.Output.Replace("\r\n", Environment.NewLine));
 
-        // The fire marks airway 2; the new resistance of 8 halves airway 3's share (sqrt(2/8));
-        // the stronger fan curve raises the total flow; the cleared fire restores the type.
+        // The fire marks airway 2; airway 3's standard resistance of 8 is scaled by its air's absolute
+        // temperature against the reference, squared, and its share of the flow falls as the root of
+        // the resistances; the stronger fan curve raises the total flow; the cleared fire restores the type.
         Assert.Equal(10, At(result, 10)[2].Type);
         Assert.Equal(At(result, 10)[2].Flow, At(result, 10)[3].Flow, 1.0);
-        Assert.Equal(0.5, At(result, 25)[3].Flow / At(result, 25)[2].Flow, 3);
+        double resistance = 8 * Math.Pow((80 + 460) / (60.0 + 460), 2);
+        Assert.Equal(resistance, At(result, 25)[3].Resistance, 4);
+        Assert.Equal(Math.Sqrt(2 / resistance), At(result, 25)[3].Flow / At(result, 25)[2].Flow, 3);
         Assert.True(At(result, 35)[1].Flow > At(result, 25)[1].Flow + 10000);
         Assert.Equal(0, At(result, 45)[2].Type);
+    }
+
+    [Fact]
+    public void FireParametersArePrintedInTheOutputUnits()
+    {
+        // 2118.88 ft3/min is 1 m3/s: both the fume flow and the reference flow are airflows.
+        Result result = Event(Timed().Set("OutputUnits", "Metric"), "FireSourceEvent", 3, 10,
+            "<AirwayNo>2</AirwayNo><ContamFlowRate>2118.88</ContamFlowRate><StandardAirFlow>21188.8</StandardAirFlow><TransitionTime>5</TransitionTime>").Run();
+        Assert.Contains(" FLOWRATE    CONC.    HEAT       (%)      FUME P O2  HEAT PO2    REF. Q\r\n\r\n       1.", result.Output);
+        Assert.Contains("       10.", result.Output);
     }
 
     [Fact]

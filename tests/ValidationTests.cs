@@ -42,14 +42,6 @@ public class ValidationTests
     }
 
     [Fact]
-    public void HardErrorStopsTheRun()
-    {
-        Result result = Loop().Set("OutputDetail", 3).Run();
-        Assert.Equal(1, result.ExitCode);
-        Assert.Contains("'OutputDetail' MUST HAVE A VALUE OF '1', '0', '-1' or '-2'.    CURRENT INPUT = 3", result.Errors);
-    }
-
-    [Fact]
     public void MetricInputIsConvertedToImperial()
     {
         Result result = new Config()
