@@ -304,7 +304,7 @@ namespace MELVANIA
             newFire.HeatPerCuFtO2 = heatPerCuFtO2;
             newFire.StandardAirFlow = standardAirFlow;
             newFire.TransitionTime = transitionTime;
-            this.Fires.Add(newFire);
+            this.Fires.Insert(this.NumOfFires - 1, newFire);
             if ((this.phase == MFirePhase.MFire2)) {
               reportFireIndex = (this.NumOfFires - 1);
             }

@@ -60,6 +60,18 @@ public class EventTests
     }
 
     [Fact]
+    public void FireAfterAClearedFireIsTheActiveOne()
+    {
+        Config config = Timed().Add("Fires", "<Fire><AirwayNo>2</AirwayNo><ContamConcentration>5</ContamConcentration><TransitionTime>5</TransitionTime></Fire>");
+        Event(config, "ClearFireEvent", 4, 10, "<AirwayNo>2</AirwayNo>");
+        Event(config, "FireSourceEvent", 3, 20, "<AirwayNo>3</AirwayNo><ContamConcentration>7</ContamConcentration><TransitionTime>5</TransitionTime>");
+        Result result = config.Run();
+        Assert.Contains("       0.     7.00", result.Output);
+        Assert.Equal(0, At(result, 20)[2].Type);
+        Assert.Equal(10, At(result, 20)[3].Type);
+    }
+
+    [Fact]
     public void EventOnMissingAirwayIsIgnored()
     {
         Result result = Event(Timed(), "AirwayNormalEvent", 1, 10, "<AirwayNo>99</AirwayNo><StandardResistance>8</StandardResistance>").Run();
