@@ -307,7 +307,10 @@ namespace MELVANIA
                 Airway airway = Airways[i];
                 double resistance = ConvertUnits(ConversionType.Resistance, airway.Resistance, OutputUnits);
                 double flow = ConvertUnits(ConversionType.Airflow, airway.FlowRate, OutputUnits);
-                double headLoss = ConvertUnits(ConversionType.Pressure, airway.Resistance * airway.FlowRate * Math.Abs(airway.FlowRate) / 1.0E10, OutputUnits);
+                // A fixed-pressure fan's Resistance holds its pressure; the airway itself has no friction.
+                bool fixedPressure = airway.Type == AirwayType.Fan && !Fans.Exists(fan => fan.AirwayNo == airway.Number);
+                double friction = fixedPressure ? 0.0 : airway.Resistance * airway.FlowRate * Math.Abs(airway.FlowRate) / 1.0E10;
+                double headLoss = ConvertUnits(ConversionType.Pressure, friction, OutputUnits);
                 COutput.OutMsg(AlignRight(airway.Number.ToString("0"), 7) + AlignRight(airway.StartJunction.ToString("0"), 6)
                     + AlignRight(airway.EndJunction.ToString("0"), 6) + AlignRight(airway.Type.ToString("0"), 6)
                     + AlignRight(resistance.ToString("0.0000"), 13) + AlignRight(flow.ToString("0.0"), 13)
