@@ -37,7 +37,8 @@ namespace MELVANIA
 
             String formatted = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fff") + " " + message;
             handler = CLogger.Instance().OnLogReceived;
-            if (handler != null)
+            // An error reaches the handler once, below.
+            if (handler != null && severity != LogSeverityLevel.ERROR_MF)
             {
                 
                 handler(severity, formatted);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Runtime.CompilerServices;
 
 namespace MELVANIA
 {
@@ -59,11 +60,13 @@ namespace MELVANIA
         private CQueue() {}
 
 
+        // One thread at a time makes the queues, and the instance is set only once they exist, so a
+        // caller that finds it set finds them too.
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static CQueue Instance()
         {
             if (mInstance == null)
             {
-                mInstance = new CQueue();
                 DataReport = "";
                 FANCALCS = new ConcurrentQueue<String>();
                 RECIRC = new ConcurrentQueue<String>();
@@ -84,6 +87,7 @@ namespace MELVANIA
                 OMITTED = new ConcurrentQueue<String>();
                 FUMEFRONT = new ConcurrentQueue<String>();
                 HEATSOURCE = new ConcurrentQueue<String>();
+                mInstance = new CQueue();
             }
             return mInstance;
         }

@@ -50,6 +50,7 @@ partial class DatabaseSession : IDisposable
 
         currentKey = path;
         Module1.e(nativeHandle, nativePath);
+        Marshal.FreeHGlobal(pathPtr);
 		
         s("PRAGMA key = '';");
         s("");
@@ -73,6 +74,7 @@ partial class DatabaseSession : IDisposable
 
         currentKey = path;
         Module1.e(nativeHandle, nativePath);
+        Marshal.FreeHGlobal(pathPtr);
 		
 		s("PRAGMA key = 'YOUR_DATABASE_KEY';");
         s("");

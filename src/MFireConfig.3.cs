@@ -340,7 +340,7 @@ namespace MELVANIA
                       + this.AlignRight(this.Airways[airwayIndex].Number.ToString("0"), 5) 
                       + " OF LENGTH " 
                       + this.AlignRight((length.ToString("0") + "."), 8) 
-                      + " FT CONTAINS A\r\n" 
+                      + " M CONTAINS A\r\n" 
                       + " HEAT/CONTAMINANT SOURCE AT" 
                       + this.AlignRight(fireEvent.TS.ToString(".00"), 7) 
                       + " MIN. AFTER EVENT.\r\n" 

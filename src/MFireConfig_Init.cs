@@ -320,7 +320,7 @@ namespace MELVANIA
                         int num72 = Airways[i].Number;
                         double num73 = Airways[i].Perimeter;
                         double num74 = this.a(ConversionType.Length, num73, OutputUnits);
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'Perimeter' (" + num74.ToString("0.00000000") + " FT) FOR AIRWAY " + num72.ToString("0") + " IS UNREASONABLE.\r\n", true);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'Perimeter' (" + num74.ToString("0.00000000") + " FT) FOR AIRWAY " + num72.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     else
                     {

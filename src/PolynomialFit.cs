@@ -109,6 +109,13 @@ public class PolynomialFit
 
 	public void AddPoint(double x, double y)
 	{
+		// The point storage grows with the points, as the sums do.
+		if (PolynomialFit.pointCount == this.xValues.Length)
+		{
+			Array.Resize(ref this.xValues, this.xValues.Length * 2);
+			Array.Resize(ref this.yValues, this.yValues.Length * 2);
+			Array.Resize(ref this.Residuals, this.Residuals.Length * 2);
+		}
 		this.xValues[PolynomialFit.pointCount] = x;
 		this.yValues[PolynomialFit.pointCount] = y;
 		PolynomialFit.pointCount = PolynomialFit.pointCount + 1;
@@ -262,6 +269,10 @@ public class PolynomialFit
 	private void Reset()
 	{
 		PolynomialFit.solved = false;
+		// Earlier points and their x range no longer count either.
+		PolynomialFit.pointCount = 0;
+		PolynomialFit.minX = 1E+12;
+		PolynomialFit.maxX = 0;
 		for (int index = 0; index < PolynomialFit.maxTerms; index++)
 		{
 			this.powerSums[index] = 0;
@@ -349,8 +360,8 @@ public class PolynomialFit
 		int highest = PolynomialFit.degree;
 		double result = 0;
 		bool hasCoefficient = false;
-		// If every coefficient below the degree is zero, the fit is treated as unsolved and Solve
-		// runs first.
+		// If every coefficient below the degree is zero and the fit is not solved yet, Solve runs
+		// first. A solved fit may be all zero, as for a degree of zero or all y values zero.
 		for (int index = 0; index < highest; index++)
 		{
 			if (this.coefficients[index] != 0)
@@ -359,7 +370,7 @@ public class PolynomialFit
 				break;
 			}
 		}
-		if (!hasCoefficient)
+		if (!hasCoefficient && !PolynomialFit.solved)
 		{
 			this.Solve();
 		}

@@ -132,14 +132,20 @@ internal class NativeString : Globals, IDisposable
 
 internal class ObjectFlattener
 {
+    // The objects being flattened on this thread, from the outermost down to the current one.
+    [ThreadStatic]
+    private static HashSet<object> path;
+
     /// <summary>
     /// Reference types become a dictionary keyed by field name, or by name plus "_" plus index for
     /// elements. Value types and primitives come back unchanged. Any exception, including a null
-    /// value, is returned as the result instead of being thrown.
+    /// value, is returned as the result instead of being thrown; so is a reference back to an
+    /// object that is still being flattened, which would otherwise be followed without end.
     /// </summary>
     public static object Flatten(string name, object value)
     {
         Dictionary<string, object> result;
+        bool entered = false;
         try
         {
             result = new Dictionary<string, object>();
@@ -147,6 +153,11 @@ internal class ObjectFlattener
             // rather than returned as they are.
             if (!value.GetType().IsValueType && !value.GetType().IsPrimitive)
             {
+                path ??= new HashSet<object>(ReferenceEqualityComparer.Instance);
+                if (!(entered = path.Add(value)))
+                {
+                    return new InvalidOperationException(name + " refers back to an object that holds it.");
+                }
                 if (typeof(Array).IsAssignableFrom(value.GetType()))
                 {
                     MethodInfo accessor = value.GetType().GetProperty("Length").GetGetMethod();
@@ -193,6 +204,13 @@ internal class ObjectFlattener
         catch (Exception ex)
         {
             return ex;
+        }
+        finally
+        {
+            if (entered)
+            {
+                path.Remove(value);
+            }
         }
     }
 }
