@@ -48,21 +48,21 @@ public class AirflowTests
     [Fact]
     public void FanCurvesOfManyPointsOfNoPressureAndAfterAnotherFanAreEachFittedOnTheirOwn()
     {
+        // A loop of an airway and a fan airway, to which each case adds its fans.
+        Config Loop() => new Config().Junction(1).Junction(2).Airway(1, 1, 2, 1.0).Airway(2, 2, 1, 0.0, type: 1);
+
         // 21 points on the line P = 5 - (Q - 10000) / 15000.
         var line = Enumerable.Range(0, 21).Select(i => (10000.0 + 3000 * i, 5 - 0.2 * i)).ToArray();
-        Row many = new Config().Junction(1).Junction(2).Airway(1, 1, 2, 1.0).Airway(2, 2, 1, 0.0, type: 1)
-            .Fan(2, line).Run().Network()[1];
+        Row many = Loop().Fan(2, line).Run().Network()[1];
         Assert.Equal(5 - (many.Flow - 10000) / 15000, many.HeadLoss, 3);
 
-        Result flat = new Config().Junction(1).Junction(2).Airway(1, 1, 2, 1.0).Airway(2, 2, 1, 0.0, type: 1)
-            .Fan(2, (20000, 0), (50000, 0), (80000, 0)).Run();
+        Result flat = Loop().Fan(2, (20000, 0), (50000, 0), (80000, 0)).Run();
         Assert.Equal(0, flat.ExitCode);
         Assert.Equal(0, flat.Network()[1].Flow, 0.1);
 
         // The quadratic through the small fan's points falls to 0.975 at 32500 ft3/min and rises
         // beyond; the fan is held at that lowest pressure, whatever the larger fan fitted before it.
-        Row small = new Config().Junction(1).Junction(2).Junction(3)
-            .Airway(1, 1, 2, 1.0).Airway(2, 2, 1, 0.0, type: 1).Airway(3, 1, 3, 8.0).Airway(4, 3, 1, 0.0, type: 1)
+        Row small = Loop().Junction(3).Airway(3, 1, 3, 8.0).Airway(4, 3, 1, 0.0, type: 1)
             .Fan(2, (100000, 6), (300000, 4), (500000, 1)).Fan(4, (10000, 3), (20000, 1.6), (30000, 1))
             .Run().Network()[3];
         Assert.Equal(0.975, small.HeadLoss, 3);
