@@ -97,7 +97,7 @@ partial class DatabaseSession
 
     private unsafe void i()
     {
-        Module1.c(nativeHandle);
+        Module1.Close(nativeHandle);
     }
 
     /// <summary>
@@ -108,7 +108,7 @@ partial class DatabaseSession
         IntPtr pathPtr = Marshal.StringToHGlobalAnsi(path);
         try
         {
-            Module1.e(nativeHandle, (sbyte*)pathPtr.ToPointer());
+            Module1.Open(nativeHandle, (sbyte*)pathPtr.ToPointer());
         }
         finally
         {

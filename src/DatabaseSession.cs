@@ -49,7 +49,7 @@ partial class DatabaseSession : IDisposable
         }
 
         currentKey = path;
-        Module1.e(nativeHandle, nativePath);
+        Module1.Open(nativeHandle, nativePath);
         Marshal.FreeHGlobal(pathPtr);
 		
         s("PRAGMA key = '';");
@@ -57,7 +57,7 @@ partial class DatabaseSession : IDisposable
 
         s("PRAGMA rekey = 'YOUR_DATABASE_KEY';");
 
-        Module1.c(nativeHandle);
+        Module1.Close(nativeHandle);
     }
 
     public static unsafe void DecryptDatabase(String path)
@@ -73,7 +73,7 @@ partial class DatabaseSession : IDisposable
         }
 
         currentKey = path;
-        Module1.e(nativeHandle, nativePath);
+        Module1.Open(nativeHandle, nativePath);
         Marshal.FreeHGlobal(pathPtr);
 		
 		s("PRAGMA key = 'YOUR_DATABASE_KEY';");
@@ -81,7 +81,7 @@ partial class DatabaseSession : IDisposable
 
         s("PRAGMA rekey = '';");
 
-        Module1.c(nativeHandle);
+        Module1.Close(nativeHandle);
     }
 
     public static unsafe void CreateIndexes()
@@ -139,7 +139,7 @@ partial class DatabaseSession : IDisposable
                 s("");
                 s("PRAGMA rekey = 'YOUR_DATABASE_KEY';");
             }
-            Module1.c(nativeHandle);
+            Module1.Close(nativeHandle);
         }
     }
 
@@ -323,14 +323,14 @@ partial class DatabaseSession : IDisposable
 
     static unsafe DatabaseSession()
     {
-        DbHandle* allocated = (DbHandle*)Module1.b(12u);
+        DbHandle* allocated = (DbHandle*)Module1.Allocate(12u);
         bool constructed = false;
         DbHandle* handle;
         try
         {
             if (allocated != null)
             {
-                handle = Module1.e(allocated);
+                handle = Module1.InitializeHandle(allocated);
             }
             else
             {
@@ -342,7 +342,7 @@ partial class DatabaseSession : IDisposable
         {
             if (!constructed)
             {
-                Module1.d((void*)allocated);
+                Module1.Free((void*)allocated);
             }
         }
         DatabaseSession.nativeHandle = handle;

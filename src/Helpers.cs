@@ -59,7 +59,7 @@ internal class UnmanagedBuffer : Globals, IDisposable
 
     private unsafe void ReleaseBuffer()
     {
-        Module1.a((void*)this.buffer);
+        Module1.Free((void*)this.buffer);
     }
 
     /// <summary>
@@ -71,9 +71,9 @@ internal class UnmanagedBuffer : Globals, IDisposable
     {
         if (disposing)
         {
-            // Both branches pass the same pointer to Module1.a, so the buffer is released whether
+            // Both branches pass the same pointer to Module1.Free, so the buffer is released whether
             // or not disposing is true.
-            Module1.a((void*)this.buffer);
+            Module1.Free((void*)this.buffer);
             return;
         }
         this.ReleaseBuffer();

@@ -443,7 +443,7 @@ namespace MELVANIA
                         }
                     }
                     // Junction temperatures more than 50 from 75 only produce a warning.
-                    if (Module1.a(Junctions[num102].Temperature - 75.0) > 50.0)
+                    if (Module1.Abs(Junctions[num102].Temperature - 75.0) > 50.0)
                     {
                         if (OutputUnits == EngineeringUnits.Imperial)
                         {
@@ -701,7 +701,7 @@ namespace MELVANIA
                         // the root would lie below about -204, so it is rejected as abnormal.
                         double num165 = Fires[n].HeatInput * 2.0;
                         double num166 = num165 / (Fires[n].StandardAirFlow * ReferenceDensity * 2.4E-05);
-                        double num167 = Module1.b(ReferenceTemperature + 9900.0, 2) + num166;
+                        double num167 = Module1.Power(ReferenceTemperature + 9900.0, 2) + num166;
                         if (num167 < 94000000.0)
                         {
                             int num168 = Fires[n].AirwayNo;

@@ -23,17 +23,7 @@ internal static unsafe class Module1
         return Math.Pow(x, n);
     }
 
-    public static double b(double x, int n)
-    {
-        return Math.Pow(x, n);
-    }
-
     public static double Abs(double x)
-    {
-        return Math.Abs(x);
-    }
-
-    public static double a(double x)
     {
         return Math.Abs(x);
     }
@@ -41,7 +31,7 @@ internal static unsafe class Module1
     /// <summary>
     /// Allocates size bytes of zeroed unmanaged memory.
     /// </summary>
-    public static void* b(uint size)
+    public static void* Allocate(uint size)
     {
         void* memory = (void*)Marshal.AllocHGlobal((int)size);
         new Span<byte>(memory, (int)size).Clear();
@@ -49,14 +39,9 @@ internal static unsafe class Module1
     }
 
     /// <summary>
-    /// Frees memory from b(size); a null pointer is left alone.
+    /// Frees memory from Allocate; a null pointer is left alone.
     /// </summary>
-    public static void a(void* memory)
-    {
-        Marshal.FreeHGlobal((IntPtr)memory);
-    }
-
-    public static void d(void* memory)
+    public static void Free(void* memory)
     {
         Marshal.FreeHGlobal((IntPtr)memory);
     }
@@ -64,7 +49,7 @@ internal static unsafe class Module1
     /// <summary>
     /// Makes a closed database handle in the given memory.
     /// </summary>
-    public static DbHandle* e(DbHandle* handle)
+    public static DbHandle* InitializeHandle(DbHandle* handle)
     {
         Batteries_V2.Init();
         handle->Connection = IntPtr.Zero;
@@ -75,9 +60,9 @@ internal static unsafe class Module1
     /// <summary>
     /// Opens the database at path, creating the file if it is missing, after closing any open one.
     /// </summary>
-    public static int e(DbHandle* handle, sbyte* path)
+    public static int Open(DbHandle* handle, sbyte* path)
     {
-        c(handle);
+        Close(handle);
         int result = raw.sqlite3_open(new string(path), out sqlite3 connection);
         if (result != raw.SQLITE_OK)
         {
@@ -91,7 +76,7 @@ internal static unsafe class Module1
     /// <summary>
     /// Closes the open database, if any.
     /// </summary>
-    public static void c(DbHandle* handle)
+    public static void Close(DbHandle* handle)
     {
         if (handle->Open != 0)
         {
