@@ -16,7 +16,7 @@ partial class DatabaseSession
     /// <summary>
     /// Whether the table exists.
     /// </summary>
-    public static bool q(String table)
+    public static bool TableExists(String table)
     {
         return Exists("table", table);
     }
@@ -24,7 +24,7 @@ partial class DatabaseSession
     /// <summary>
     /// Whether the index exists.
     /// </summary>
-    public static bool r(String index)
+    public static bool IndexExists(String index)
     {
         return Exists("index", index);
     }
@@ -49,7 +49,7 @@ partial class DatabaseSession
     /// <summary>
     /// Runs a statement.
     /// </summary>
-    public static unsafe void s(String sql)
+    public static unsafe void Execute(String sql)
     {
         Check(raw.sqlite3_exec(Module1.Connection(nativeHandle), EnsureStatementTerminated(sql)));
     }
@@ -66,36 +66,31 @@ partial class DatabaseSession
     /// <summary>
     /// Empties a table that exists and leaves a missing one alone.
     /// </summary>
-    public static void b(String table)
+    public static void ClearTable(String table)
     {
-        if (q(table))
+        if (TableExists(table))
         {
-            s("DELETE FROM \"" + table + "\"");
+            Execute("DELETE FROM \"" + table + "\"");
         }
-    }
-
-    public static void c(String table)
-    {
-        b(table);
     }
 
     /// <summary>
     /// Begins a batch of statements.
     /// </summary>
-    public static void e()
+    public static void BeginTransaction()
     {
-        s("BEGIN");
+        Execute("BEGIN");
     }
 
     /// <summary>
-    /// Commits the batch that e() began.
+    /// Commits the batch that BeginTransaction() began.
     /// </summary>
-    public static void d()
+    public static void CommitTransaction()
     {
-        s("COMMIT");
+        Execute("COMMIT");
     }
 
-    private unsafe void i()
+    private unsafe void CloseDatabase()
     {
         Module1.Close(nativeHandle);
     }
@@ -154,9 +149,9 @@ partial class DatabaseSession
                 indexesPending = true;
                 DropIndexes();
             }
-            if (!q(table))
+            if (!TableExists(table))
             {
-                s(header);
+                Execute(header);
             }
             String[] values = ReplaceInfinityWithSentinel(message).Split(',');
             List<String> names = new List<String>(columns);

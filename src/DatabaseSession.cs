@@ -52,10 +52,10 @@ partial class DatabaseSession : IDisposable
         Module1.Open(nativeHandle, nativePath);
         Marshal.FreeHGlobal(pathPtr);
 		
-        s("PRAGMA key = '';");
-        s("");
+        Execute("PRAGMA key = '';");
+        Execute("");
 
-        s("PRAGMA rekey = 'YOUR_DATABASE_KEY';");
+        Execute("PRAGMA rekey = 'YOUR_DATABASE_KEY';");
 
         Module1.Close(nativeHandle);
     }
@@ -76,10 +76,10 @@ partial class DatabaseSession : IDisposable
         Module1.Open(nativeHandle, nativePath);
         Marshal.FreeHGlobal(pathPtr);
 		
-		s("PRAGMA key = 'YOUR_DATABASE_KEY';");
-        s("");
+		Execute("PRAGMA key = 'YOUR_DATABASE_KEY';");
+        Execute("");
 
-        s("PRAGMA rekey = '';");
+        Execute("PRAGMA rekey = '';");
 
         Module1.Close(nativeHandle);
     }
@@ -90,54 +90,54 @@ partial class DatabaseSession : IDisposable
         {
             CLogger.LogMsg(LogSeverityLevel.INFO, "\r\n CREATING DATABASE INDEXES. \r\n", true);
 
-            if (q("CRITICALAIRWAYS") && !r("CRITICALAIRWAYS_Index"))
+            if (TableExists("CRITICALAIRWAYS") && !IndexExists("CRITICALAIRWAYS_Index"))
             {
-                s("CREATE INDEX main.CRITICALAIRWAYS_Index ON CRITICALAIRWAYS (TimeAfterEvent, AirwayIndex, Phase);");
+                Execute("CREATE INDEX main.CRITICALAIRWAYS_Index ON CRITICALAIRWAYS (TimeAfterEvent, AirwayIndex, Phase);");
             }
 
-            if (q("CRITICALJUNCTIONS") && !r("CRITICALJUNCTIONS_Index"))
+            if (TableExists("CRITICALJUNCTIONS") && !IndexExists("CRITICALJUNCTIONS_Index"))
             {
-                s("CREATE INDEX main.CRITICALJUNCTIONS_Index ON CRITICALJUNCTIONS (TimeAfterEvent, Junction, Phase);");
+                Execute("CREATE INDEX main.CRITICALJUNCTIONS_Index ON CRITICALJUNCTIONS (TimeAfterEvent, Junction, Phase);");
             }
-            if (q("HEATSOURCES") && !r("HEATSOURCES_INDEX"))
+            if (TableExists("HEATSOURCES") && !IndexExists("HEATSOURCES_INDEX"))
             {
-                s("CREATE INDEX main.HEATSOURCES_INDEX ON HEATSOURCES (TimeAfterEvent, Airway, Phase);");
+                Execute("CREATE INDEX main.HEATSOURCES_INDEX ON HEATSOURCES (TimeAfterEvent, Airway, Phase);");
             }
-            if (q("AIRWAYS") && !r("AIRNO"))
+            if (TableExists("AIRWAYS") && !IndexExists("AIRNO"))
             {
-                s("CREATE INDEX main.AIRNO ON AIRWAYS (NO);");
+                Execute("CREATE INDEX main.AIRNO ON AIRWAYS (NO);");
             }
-            if (q("JUNCTIONSI") && !r("JNO"))
+            if (TableExists("JUNCTIONSI") && !IndexExists("JNO"))
             {
-                s("CREATE INDEX main.JNO ON JUNCTIONSI (JNO);");
+                Execute("CREATE INDEX main.JNO ON JUNCTIONSI (JNO);");
             }
-            if (q("FUMEFRONT") && !r("FUMEFRONT_INDEX"))
+            if (TableExists("FUMEFRONT") && !IndexExists("FUMEFRONT_INDEX"))
             {
-                s("CREATE INDEX main.FUMEFRONT_INDEX ON FUMEFRONT (TimeAfterEvent,Airway);");
+                Execute("CREATE INDEX main.FUMEFRONT_INDEX ON FUMEFRONT (TimeAfterEvent,Airway);");
             }
-            if (q("CONCTEMPCALC") && !r("CONCTEMPCALC_INDEX"))
+            if (TableExists("CONCTEMPCALC") && !IndexExists("CONCTEMPCALC_INDEX"))
             {
-                s("CREATE INDEX main.CONCTEMPCALC_INDEX ON CONCTEMPCALC (AIRWAY);");
+                Execute("CREATE INDEX main.CONCTEMPCALC_INDEX ON CONCTEMPCALC (AIRWAY);");
             }
-            if (q("CONCTEMPCALC") && !r("CONCTEMPCALC_FROM"))
+            if (TableExists("CONCTEMPCALC") && !IndexExists("CONCTEMPCALC_FROM"))
             {
-                s("CREATE INDEX main.CONCTEMPCALC_FROM ON CONCTEMPCALC ('FROM');");
+                Execute("CREATE INDEX main.CONCTEMPCALC_FROM ON CONCTEMPCALC ('FROM');");
             }
-            if (q("CONCTEMPCALC") && !r("CONCTEMPCALC_TO"))
+            if (TableExists("CONCTEMPCALC") && !IndexExists("CONCTEMPCALC_TO"))
             {
-                s("CREATE INDEX main.CONCTEMPCALC_TO ON CONCTEMPCALC ('TO');");
+                Execute("CREATE INDEX main.CONCTEMPCALC_TO ON CONCTEMPCALC ('TO');");
             }
-            if (q("TEMPANDCONCENTRAAIRWAY") && !r("TEMPANDCONCENTRAAIRWAY_INDEX"))
+            if (TableExists("TEMPANDCONCENTRAAIRWAY") && !IndexExists("TEMPANDCONCENTRAAIRWAY_INDEX"))
             {
-                s("CREATE INDEX main.TEMPANDCONCENTRAAIRWAY_INDEX ON TEMPANDCONCENTRAAIRWAY (TimeAfterEvent,Phase,Airway);");
+                Execute("CREATE INDEX main.TEMPANDCONCENTRAAIRWAY_INDEX ON TEMPANDCONCENTRAAIRWAY (TimeAfterEvent,Phase,Airway);");
             }
             indexesPending = false;
             currentKey = "";
 
             if (rekeyRequired)
             {
-                s("");
-                s("PRAGMA rekey = 'YOUR_DATABASE_KEY';");
+                Execute("");
+                Execute("PRAGMA rekey = 'YOUR_DATABASE_KEY';");
             }
             Module1.Close(nativeHandle);
         }
@@ -165,45 +165,45 @@ partial class DatabaseSession : IDisposable
         {
             CLogger.LogMsg(LogSeverityLevel.INFO, "\r\n DROPPING DATABASE INDEXES. \r\n", true);
 
-            if (r("CRITICALAIRWAYS_Index"))
+            if (IndexExists("CRITICALAIRWAYS_Index"))
             {
-                s("DROP INDEX main.CRITICALAIRWAYS_Index;");
+                Execute("DROP INDEX main.CRITICALAIRWAYS_Index;");
             }
-            if (r("CRITICALJUNCTIONS_Index"))
+            if (IndexExists("CRITICALJUNCTIONS_Index"))
             {
-                s("DROP INDEX main.CRITICALJUNCTIONS_Index;");
+                Execute("DROP INDEX main.CRITICALJUNCTIONS_Index;");
             }
-            if (r("HEATSOURCES_INDEX"))
+            if (IndexExists("HEATSOURCES_INDEX"))
             {
-                s("DROP INDEX main.HEATSOURCES_INDEX;");
+                Execute("DROP INDEX main.HEATSOURCES_INDEX;");
             }
-            if (r("AIRNO"))
+            if (IndexExists("AIRNO"))
             {
-                s("DROP INDEX main.AIRNO;");
+                Execute("DROP INDEX main.AIRNO;");
             }
-            if (r("JNO"))
+            if (IndexExists("JNO"))
             {
-                s("DROP INDEX main.JNO;");
+                Execute("DROP INDEX main.JNO;");
             }
-            if (r("FUMEFRONT_INDEX"))
+            if (IndexExists("FUMEFRONT_INDEX"))
             {
-                s("DROP INDEX main.FUMEFRONT_INDEX;");
+                Execute("DROP INDEX main.FUMEFRONT_INDEX;");
             }
-            if (r("CONCTEMPCALC_INDEX"))
+            if (IndexExists("CONCTEMPCALC_INDEX"))
             {
-                s("DROP INDEX main.CONCTEMPCALC_INDEX;");
+                Execute("DROP INDEX main.CONCTEMPCALC_INDEX;");
             }
-            if (r("CONCTEMPCALC_FROM"))
+            if (IndexExists("CONCTEMPCALC_FROM"))
             {
-                s("DROP INDEX main.CONCTEMPCALC_FROM;");
+                Execute("DROP INDEX main.CONCTEMPCALC_FROM;");
             }
-            if (r("CONCTEMPCALC_TO"))
+            if (IndexExists("CONCTEMPCALC_TO"))
             {
-                s("DROP INDEX main.CONCTEMPCALC_TO;");
+                Execute("DROP INDEX main.CONCTEMPCALC_TO;");
             }
-            if (r("TEMPANDCONCENTRAAIRWAY_INDEX"))
+            if (IndexExists("TEMPANDCONCENTRAAIRWAY_INDEX"))
             {
-                s("DROP INDEX main.TEMPANDCONCENTRAAIRWAY_INDEX;");
+                Execute("DROP INDEX main.TEMPANDCONCENTRAAIRWAY_INDEX;");
             }
         }
     }
@@ -213,12 +213,12 @@ partial class DatabaseSession : IDisposable
         String sql = null;
         Exception error = null;
 
-        if (!q("TIMING"))
+        if (!TableExists("TIMING"))
         {
             try
             {
                 sql = "CREATE TABLE TIMING (Phase TEXT,Function TEXT,Ticks INTEGER);";
-                s(sql);
+                Execute(sql);
                 timingReady = true;
             }
             catch (Exception ex)
@@ -237,39 +237,39 @@ partial class DatabaseSession : IDisposable
     public static void ClearOutputTables() // Deletes/Clears Output Tables
     {
 
-        e();
+        BeginTransaction();
 
         CLogger.LogMsg(LogSeverityLevel.INFO, "\r\nCLEARING OUTPUT TABLES " + "\r\n", true);
 
-        c("CRITICALAIRWAYS");
-        c("CRITICALJUNCTIONS");
-        c("AIRREVERSALS");
-        c("AIRINJUNCTIONS");
+        ClearTable("CRITICALAIRWAYS");
+        ClearTable("CRITICALJUNCTIONS");
+        ClearTable("AIRREVERSALS");
+        ClearTable("AIRINJUNCTIONS");
         airTablesPending = false;
-        c("CONCTEMPCALC");
+        ClearTable("CONCTEMPCALC");
         concTempPending = false;
 
-        c("OMITTED");
-        c("TEMPANDCONCENTRAAIRWAY");
-        c("FUMEFRONT");
-        c("HEATSOURCES");
-        c("NETWORKCALCULATIONRESULTS");
+        ClearTable("OMITTED");
+        ClearTable("TEMPANDCONCENTRAAIRWAY");
+        ClearTable("FUMEFRONT");
+        ClearTable("HEATSOURCES");
+        ClearTable("NETWORKCALCULATIONRESULTS");
         fanTablesPending = false;
 
-        c("FANPRESSURE");
-        c("OMITTEDTIMES");
-        c("RECIRC");
-        c("TIMING");
-        c("FANCALCS");
-        c("MESHHEADER");
-        c("MESHES");
-        c("MESH");
-        c("FANCALCS");
-        c("FANCARDRESIDUALS");
-        c("INSIGNIFICANTTIMES");
+        ClearTable("FANPRESSURE");
+        ClearTable("OMITTEDTIMES");
+        ClearTable("RECIRC");
+        ClearTable("TIMING");
+        ClearTable("FANCALCS");
+        ClearTable("MESHHEADER");
+        ClearTable("MESHES");
+        ClearTable("MESH");
+        ClearTable("FANCALCS");
+        ClearTable("FANCARDRESIDUALS");
+        ClearTable("INSIGNIFICANTTIMES");
         timingReady = false;
 
-        d();
+        CommitTransaction();
 
         
     }
@@ -277,46 +277,46 @@ partial class DatabaseSession : IDisposable
     public static void ClearInputTables() // Deletes/Clears input tables
     {
 
-        e();
+        BeginTransaction();
 
-        b("CONTROLCARDI");
-        c("AIRWAYS");
-        c("JUNCTIONS");
-        b("JUNCTIONII");
-        b("FANCARDI");
-        b("FANCARDII");
-        b("FANCARDIII");
-        b("FANCARDRESIDUALS");
-        b("CONTAMINATION");
-        b("CONTROLCARDII");
-        b("AVERAGEVALUE");
-        b("TIMETABLE1");
-        b("TIMETABLE2");
-        b("TIMETABLE3");
-        b("TIMETABLE4");
-        b("TIMETABLE5");
-        b("TIMETABLE6");
-        b("TIMETABLE7");
+        ClearTable("CONTROLCARDI");
+        ClearTable("AIRWAYS");
+        ClearTable("JUNCTIONS");
+        ClearTable("JUNCTIONII");
+        ClearTable("FANCARDI");
+        ClearTable("FANCARDII");
+        ClearTable("FANCARDIII");
+        ClearTable("FANCARDRESIDUALS");
+        ClearTable("CONTAMINATION");
+        ClearTable("CONTROLCARDII");
+        ClearTable("AVERAGEVALUE");
+        ClearTable("TIMETABLE1");
+        ClearTable("TIMETABLE2");
+        ClearTable("TIMETABLE3");
+        ClearTable("TIMETABLE4");
+        ClearTable("TIMETABLE5");
+        ClearTable("TIMETABLE6");
+        ClearTable("TIMETABLE7");
 
 
-        d();
+        CommitTransaction();
 
         
     }
 
-    protected virtual void Dispose4(bool disposing)
+    protected virtual void Dispose(bool disposing)
     {
     
         if (disposing)
         {
-            this.i();
+            this.CloseDatabase();
         }
     }
 
     public void Dispose()
     {
         
-        this.Dispose4(true);
+        this.Dispose(true);
         GC.SuppressFinalize(this);
     }
 

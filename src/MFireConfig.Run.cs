@@ -28,14 +28,14 @@ namespace MELVANIA
                     DatabaseSession.Open(databasePath);
                     DatabaseSession.ClearOutputTables();
                     DatabaseSession.CreateTimingTable();
-                    DatabaseSession.e();
+                    DatabaseSession.BeginTransaction();
                     CQueue.Instance().OnQueueReportReceived += DatabaseSession.WriteQueued;
                 }
                 int result = RunPhases();
                 if (databasePath != null)
                 {
                     CQueue.Instance().OnQueueReportReceived -= DatabaseSession.WriteQueued;
-                    DatabaseSession.d();
+                    DatabaseSession.CommitTransaction();
                     DatabaseSession.CreateIndexes();
                 }
                 return result;
