@@ -38,7 +38,7 @@ internal class DisposableList : IDisposable
     /// Elements are released only on an explicit Dispose call; with disposing false nothing is
     /// freed.
     /// </summary>
-    protected virtual void Dispose5([MarshalAs(UnmanagedType.U1)] bool disposing)
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
         if (disposing)
         {
@@ -48,7 +48,7 @@ internal class DisposableList : IDisposable
 
     public void Dispose()
     {
-        this.Dispose5(true);
+        this.Dispose(true);
         GC.SuppressFinalize(this);
     }
 }
@@ -67,7 +67,7 @@ internal class UnmanagedBuffer : Globals, IDisposable
     /// which .NET 4.0 otherwise never delivers to managed catch blocks.
     /// </summary>
     [HandleProcessCorruptedStateExceptions]
-    protected virtual unsafe void Dispose2([MarshalAs(UnmanagedType.U1)] bool disposing)
+    protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
         if (disposing)
         {
@@ -81,7 +81,7 @@ internal class UnmanagedBuffer : Globals, IDisposable
 
     public void Dispose()
     {
-        this.Dispose2(true);
+        this.Dispose(true);
         GC.SuppressFinalize(this);
     }
 }
@@ -113,7 +113,7 @@ internal class NativeString : Globals, IDisposable
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose3([MarshalAs(UnmanagedType.U1)] bool disposing)
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
         if (disposing)
         {
@@ -125,7 +125,7 @@ internal class NativeString : Globals, IDisposable
 
     public void Dispose()
     {
-        this.Dispose3(true);
+        this.Dispose(true);
         GC.SuppressFinalize(this);
     }
 }
