@@ -122,10 +122,5 @@ namespace MELVANIA
         {
             return text.PadLeft(width);
         }
-
-        internal string a(string text, int width)
-        {
-            return AlignRight(text, width);
-        }
     }
 }

@@ -427,7 +427,7 @@ namespace MELVANIA
 			}
 			// The -5 code marks a curve-based fan result. CalculateFanFirstPoint sends -6 for the
 			// same message.
-			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertValue(ConversionType.Airflow, flowRate, OutputUnits) + "," + ConvertValue(ConversionType.Pressure, tPs, OutputUnits) + "," + ConvertValue(ConversionType.Temperature, tr, OutputUnits) + "," + (-5).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
+			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertUnits(ConversionType.Airflow, flowRate, OutputUnits) + "," + ConvertUnits(ConversionType.Pressure, tPs, OutputUnits) + "," + ConvertUnits(ConversionType.Temperature, tr, OutputUnits) + "," + (-5).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
 		}
 
 		private void CalculateFanFirstPoint(int fanIndex, double flowRate, ref double tPs, double tr, bool bArmflang)
@@ -448,7 +448,7 @@ namespace MELVANIA
 			{
 				armFlag = 0;
 			}
-			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertValue(ConversionType.Airflow, flowRate, OutputUnits) + "," + ConvertValue(ConversionType.Pressure, tPs, OutputUnits) + "," + ConvertValue(ConversionType.Temperature, tr, OutputUnits) + "," + (-6).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
+			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertUnits(ConversionType.Airflow, flowRate, OutputUnits) + "," + ConvertUnits(ConversionType.Pressure, tPs, OutputUnits) + "," + ConvertUnits(ConversionType.Temperature, tr, OutputUnits) + "," + (-6).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
 		}
 
 		private void ComputeTotalNvp()

@@ -88,20 +88,10 @@ namespace MELVANIA
             return ConvertUnits(type, Convert(type, value, InputUnits), units);
         }
 
-        internal double ConvertValue(ConversionType type, double value, EngineeringUnits units)
-        {
-            return ConvertUnits(type, value, units);
-        }
-
-        internal double a(ConversionType type, double value, EngineeringUnits units)
-        {
-            return ConvertUnits(type, value, units);
-        }
-
         /// <summary>
         /// Converts an imperial value into the output units.
         /// </summary>
-        internal double a(ConversionType type, double value)
+        internal double ConvertUnits(ConversionType type, double value)
         {
             return ConvertUnits(type, value, OutputUnits);
         }

@@ -87,12 +87,12 @@ namespace MELVANIA
                     {
                         // The value is converted to the display units only for the message. The
                         // stored density keeps its internal value.
-                        double num4 = this.a(ConversionType.Density, referenceDensity, EngineeringUnits.Imperial);
+                        double num4 = this.ConvertUnits(ConversionType.Density, referenceDensity, EngineeringUnits.Imperial);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + num4.ToString("0.00000000") + " LBM/FT3\r\n", isInitializing);
                     }
                     else
                     {
-                        double num5 = this.a(ConversionType.Density, referenceDensity, OutputUnits);
+                        double num5 = this.ConvertUnits(ConversionType.Density, referenceDensity, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + num5.ToString("0.00000000") + " KG/M3\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
@@ -101,12 +101,12 @@ namespace MELVANIA
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        double num6 = this.a(ConversionType.Density, referenceDensity, EngineeringUnits.Imperial);
+                        double num6 = this.ConvertUnits(ConversionType.Density, referenceDensity, EngineeringUnits.Imperial);
                         CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + num6.ToString("0.00000000") + " LBM/FT3\r\n", isInitializing);
                     }
                     else
                     {
-                        double num7 = this.a(ConversionType.Density, referenceDensity, OutputUnits);
+                        double num7 = this.ConvertUnits(ConversionType.Density, referenceDensity, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + num7.ToString("0.00000000") + " KG/M3\r\n", isInitializing);
                     }
                 }
@@ -203,14 +203,14 @@ namespace MELVANIA
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         double num29 = Airways[i].FrictionFactor;
-                        double num30 = this.a(ConversionType.FrictionFactor, num29, OutputUnits);
+                        double num30 = this.ConvertUnits(ConversionType.FrictionFactor, num29, OutputUnits);
                         int num31 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + num31.ToString("0") + ".    CURRENT INPUT = " + num30.ToString("0.00000000") + " LBM*MIN2/FT4\r\n", isInitializing);
                     }
                     else
                     {
                         double num32 = Airways[i].FrictionFactor;
-                        double num33 = this.a(ConversionType.FrictionFactor, num32, OutputUnits);
+                        double num33 = this.ConvertUnits(ConversionType.FrictionFactor, num32, OutputUnits);
                         int num31 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + num31.ToString("0") + ".    CURRENT INPUT = " + num33.ToString("0.00000000") + " KG/M3\r\n", isInitializing);
                     }
@@ -221,14 +221,14 @@ namespace MELVANIA
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         double num34 = Airways[i].Length;
-                        double num35 = this.a(ConversionType.Length, num34, OutputUnits);
+                        double num35 = this.ConvertUnits(ConversionType.Length, num34, OutputUnits);
                         int num36 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Length' FOR AIRWAY " + num36.ToString("0") + ".    CURRENT INPUT = " + num35.ToString("0.00000000") + " FT\r\n", isInitializing);
                     }
                     else
                     {
                         double num37 = Airways[i].Length;
-                        double num38 = this.a(ConversionType.Length, num37, OutputUnits);
+                        double num38 = this.ConvertUnits(ConversionType.Length, num37, OutputUnits);
                         int num39 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Length' FOR AIRWAY " + num39.ToString("0") + ".    CURRENT INPUT = " + num38.ToString("0.00000000") + " M\r\n", isInitializing);
                     }
@@ -239,14 +239,14 @@ namespace MELVANIA
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         double num40 = Airways[i].CrossSectionalArea;
-                        double num41 = this.a(ConversionType.Area, num40, OutputUnits);
+                        double num41 = this.ConvertUnits(ConversionType.Area, num40, OutputUnits);
                         int num42 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'CrossSectionalArea' FOR AIRWAY " + num42.ToString("0") + ".    CURRENT INPUT = " + num41.ToString("0.00000000") + " FT2\r\n", isInitializing);
                     }
                     else
                     {
                         double num43 = Airways[i].CrossSectionalArea;
-                        double num44 = this.a(ConversionType.Area, num43, OutputUnits);
+                        double num44 = this.ConvertUnits(ConversionType.Area, num43, OutputUnits);
                         int num45 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'CrossSectionalArea' FOR AIRWAY " + num45.ToString("0") + ".    CURRENT INPUT = " + num44.ToString("0.00000000") + " M2\r\n", isInitializing);
                     }
@@ -257,14 +257,14 @@ namespace MELVANIA
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         double num46 = Airways[i].Perimeter;
-                        double num47 = this.a(ConversionType.Length, num46, OutputUnits);
+                        double num47 = this.ConvertUnits(ConversionType.Length, num46, OutputUnits);
                         int num48 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Perimeter' FOR AIRWAY " + num48.ToString("0") + ".    CURRENT INPUT = " + num47.ToString("0.00000000") + " FT\r\n", isInitializing);
                     }
                     else
                     {
                         double num49 = Airways[i].Perimeter;
-                        double num50 = this.a(ConversionType.Length, num49, OutputUnits);
+                        double num50 = this.ConvertUnits(ConversionType.Length, num49, OutputUnits);
                         int num51 = Airways[i].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Perimeter' FOR AIRWAY " + num51.ToString("0") + ".    CURRENT INPUT = " + num50.ToString("0.00000000") + " M\r\n", isInitializing);
                     }
@@ -279,18 +279,18 @@ namespace MELVANIA
                     {
                         int num52 = Airways[i].Number;
                         double num53 = Airways[i].Perimeter;
-                        double num54 = this.a(ConversionType.Length, num53, OutputUnits);
+                        double num54 = this.ConvertUnits(ConversionType.Length, num53, OutputUnits);
                         double num55 = Airways[i].CrossSectionalArea;
-                        double num56 = this.a(ConversionType.Area, num55, OutputUnits);
+                        double num56 = this.ConvertUnits(ConversionType.Area, num55, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num56.ToString("0.00000000") + " FT2) AND " + " 'Perimeter' (" + num54.ToString("0.00000000") + " FT) FOR AIRWAY " + num52.ToString("0") + " ARE UNREASONABLE.\r\n", isInitializing);
                     }
                     else
                     {
                         int num58 = Airways[i].Number;
                         double num59 = Airways[i].Perimeter;
-                        double num60 = this.a(ConversionType.Length, num59, OutputUnits);
+                        double num60 = this.ConvertUnits(ConversionType.Length, num59, OutputUnits);
                         double num61 = Airways[i].CrossSectionalArea;
-                        double num62 = this.a(ConversionType.Area, num61, OutputUnits);
+                        double num62 = this.ConvertUnits(ConversionType.Area, num61, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num62.ToString("0.00000000") + " M2) AND " + " 'Perimeter' (" + num60.ToString("0.00000000") + " M) FOR AIRWAY " + num58.ToString("0") + " ARE UNREASONABLE.\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
@@ -301,14 +301,14 @@ namespace MELVANIA
                     {
                         int num64 = Airways[i].Number;
                         double num65 = Airways[i].CrossSectionalArea;
-                        double num66 = this.a(ConversionType.Area, num65, OutputUnits);
+                        double num66 = this.ConvertUnits(ConversionType.Area, num65, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num66.ToString("0.00000000") + " FT2) FOR AIRWAY " + num64.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     else
                     {
                         int num68 = Airways[i].Number;
                         double num69 = Airways[i].CrossSectionalArea;
-                        double num70 = this.a(ConversionType.Area, num69, OutputUnits);
+                        double num70 = this.ConvertUnits(ConversionType.Area, num69, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num70.ToString("0.00000000") + " M2) FOR AIRWAY " + num68.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
@@ -319,14 +319,14 @@ namespace MELVANIA
                     {
                         int num72 = Airways[i].Number;
                         double num73 = Airways[i].Perimeter;
-                        double num74 = this.a(ConversionType.Length, num73, OutputUnits);
+                        double num74 = this.ConvertUnits(ConversionType.Length, num73, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'Perimeter' (" + num74.ToString("0.00000000") + " FT) FOR AIRWAY " + num72.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     else
                     {
                         int num76 = Airways[i].Number;
                         double num77 = Airways[i].Perimeter;
-                        double num78 = this.a(ConversionType.Length, num77, OutputUnits);
+                        double num78 = this.ConvertUnits(ConversionType.Length, num77, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'Perimeter' (" + num78.ToString("0.00000000") + " M) FOR AIRWAY " + num76.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
@@ -338,16 +338,16 @@ namespace MELVANIA
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
                         double num80 = Airways[i].FlowRate;
-                        double num81 = this.a(ConversionType.Airflow, num80, OutputUnits);
+                        double num81 = this.ConvertUnits(ConversionType.Airflow, num80, OutputUnits);
                         int num82 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE SPECIFIED FIXED AIRFLOW FOR AIRWAY " + num82.ToString("0") + " WAS\r\n UNLIKELY SMALL OR NEGATIVE.  INPUT OF Q WAS " + this.a(num81.ToString("0.0"), 12) + " FT3/MIN\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE SPECIFIED FIXED AIRFLOW FOR AIRWAY " + num82.ToString("0") + " WAS\r\n UNLIKELY SMALL OR NEGATIVE.  INPUT OF Q WAS " + this.AlignRight(num81.ToString("0.0"), 12) + " FT3/MIN\r\n", isInitializing);
                     }
                     else
                     {
                         double num83 = Airways[i].FlowRate;
-                        double num84 = this.a(ConversionType.Airflow, num83, OutputUnits);
+                        double num84 = this.ConvertUnits(ConversionType.Airflow, num83, OutputUnits);
                         int num85 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE SPECIFIED FIXED AIRFLOW FOR AIRWAY " + num85.ToString("0") + " WAS\r\n UNLIKELY SMALL OR NEGATIVE.  INPUT OF Q WAS " + this.a(num84.ToString("0.0"), 12) + " M3/SEC\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE SPECIFIED FIXED AIRFLOW FOR AIRWAY " + num85.ToString("0") + " WAS\r\n UNLIKELY SMALL OR NEGATIVE.  INPUT OF Q WAS " + this.AlignRight(num84.ToString("0.0"), 12) + " M3/SEC\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
@@ -367,11 +367,11 @@ namespace MELVANIA
                     else
                     {
                         int num93 = Airways[i].Number;
-                        double num90 = this.a(ConversionType.Airflow, 0.0, OutputUnits);
-                        double num92 = this.a(ConversionType.Airflow, num86, OutputUnits);
+                        double num90 = this.ConvertUnits(ConversionType.Airflow, 0.0, OutputUnits);
+                        double num92 = this.ConvertUnits(ConversionType.Airflow, num86, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + num93.ToString("0") + " is " + num92 + " and less than " + num90.ToString() + ".\n");
                         int num94 = Airways[i].Number;
-                        double num96 = this.a(ConversionType.Airflow, 0.0, OutputUnits);
+                        double num96 = this.ConvertUnits(ConversionType.Airflow, 0.0, OutputUnits);
                         CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + num94.ToString("0") + " HAS BEEN SET TO " + num96.ToString() + ".\n");
                     }
                 }
@@ -416,13 +416,13 @@ namespace MELVANIA
                         if (OutputUnits == EngineeringUnits.Imperial)
                         {
                             int num105 = Junctions[num102].Number;
-                            double num106 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
+                            double num106 = this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
                             CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CH4InitialConc' (" + num106.ToString("0.00000000") + " %) FOR JUNCTION " + num105.ToString("0") + " IS INVALID.  IT MUST BE WITHIN 0.0 (NO CH4) AND 100.0 (PURE CH4).\r\n", isInitializing);
                         }
                         else
                         {
                             int num107 = Junctions[num102].Number;
-                            double num108 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
+                            double num108 = this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
                             CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CH4InitialConc' (" + num108.ToString("0.00000000") + " %) FOR JUNCTION " + num107.ToString("0") + " IS INVALID.  IT MUST BE WITHIN 0.0 (NO CH4) AND 100.0 (PURE CH4).\r\n", isInitializing);
                         }
                         return ValidationSuccessful;
@@ -432,14 +432,14 @@ namespace MELVANIA
                         if (OutputUnits == EngineeringUnits.Imperial)
                         {
                             int num109 = Junctions[num102].Number;
-                            double num110 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
-                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF CH4 CONCENTRATION" + this.a(num110.ToString("0.0"), 6) + " %\r\n AT JUNCTION " + this.a(num109.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
+                            double num110 = this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
+                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF CH4 CONCENTRATION" + this.AlignRight(num110.ToString("0.0"), 6) + " %\r\n AT JUNCTION " + this.AlignRight(num109.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
                         }
                         else
                         {
                             int num111 = Junctions[num102].Number;
-                            double num112 = this.a(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
-                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'CH4InitialConc' (" + this.a(num112.ToString("0.0"), 6) + " %\r\n AT JUNCTION " + this.a(num111.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
+                            double num112 = this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
+                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'CH4InitialConc' (" + this.AlignRight(num112.ToString("0.0"), 6) + " %\r\n AT JUNCTION " + this.AlignRight(num111.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
                         }
                     }
                     // Junction temperatures more than 50 from 75 only produce a warning.
@@ -448,14 +448,14 @@ namespace MELVANIA
                         if (OutputUnits == EngineeringUnits.Imperial)
                         {
                             int num113 = Junctions[num102].Number;
-                            double num114 = this.a(ConversionType.Temperature, Junctions[num102].Temperature);
-                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'Temperature' (" + num114.ToString("0.00000000") + " DEG.F) FOR JUNCTION " + this.a(num113.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
+                            double num114 = this.ConvertUnits(ConversionType.Temperature, Junctions[num102].Temperature);
+                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'Temperature' (" + num114.ToString("0.00000000") + " DEG.F) FOR JUNCTION " + this.AlignRight(num113.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
                         }
                         else
                         {
                             int num115 = Junctions[num102].Number;
-                            double num116 = this.a(ConversionType.Temperature, Junctions[num102].Temperature);
-                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'Temperature' (" + num116.ToString("0.00000000") + " DEG.C) FOR JUNCTION " + this.a(num115.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
+                            double num116 = this.ConvertUnits(ConversionType.Temperature, Junctions[num102].Temperature);
+                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'Temperature' (" + num116.ToString("0.00000000") + " DEG.C) FOR JUNCTION " + this.AlignRight(num115.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
                         }
                     }
                 }
@@ -546,7 +546,7 @@ namespace MELVANIA
                             }
                             else
                             {
-                                double num138 = this.a(ConversionType.Resistance, Airways[num133].Resistance);
+                                double num138 = this.ConvertUnits(ConversionType.Resistance, Airways[num133].Resistance);
                                 int num139 = Airways[num133].Number;
                                 CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  FIXED-PRESSURE FAN " + num139.ToString("0") + " HAS AN ILLEGAL NEGATIVE PRESSURE VALUE " + num138.ToString("0.000") + ".\r\n", isInitializing);
                             }
@@ -559,13 +559,13 @@ namespace MELVANIA
                             {
                                 double num140 = Airways[num133].Resistance;
                                 int num141 = Airways[num133].Number;
-                                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE INPUT VALUE FOR FIXED-PRESSURE FAN " + num141.ToString("0") + " WAS\r\n UNLIKELY TOO LARGE. THE INPUT FAN PRESSURE WAS " + this.a(num140.ToString("0.000"), 9) + ".\r\n", isInitializing);
+                                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE INPUT VALUE FOR FIXED-PRESSURE FAN " + num141.ToString("0") + " WAS\r\n UNLIKELY TOO LARGE. THE INPUT FAN PRESSURE WAS " + this.AlignRight(num140.ToString("0.000"), 9) + ".\r\n", isInitializing);
                             }
                             else
                             {
-                                double num142 = this.a(ConversionType.Resistance, Airways[num133].Resistance);
+                                double num142 = this.ConvertUnits(ConversionType.Resistance, Airways[num133].Resistance);
                                 int num143 = Airways[num133].Number;
-                                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE INPUT VALUE FOR FIXED-PRESSURE FAN " + num143.ToString("0") + " WAS\r\n UNLIKELY TOO LARGE. THE INPUT FAN PRESSURE WAS " + this.a(num142.ToString("0.000"), 9) + ".\r\n", isInitializing);
+                                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE INPUT VALUE FOR FIXED-PRESSURE FAN " + num143.ToString("0") + " WAS\r\n UNLIKELY TOO LARGE. THE INPUT FAN PRESSURE WAS " + this.AlignRight(num142.ToString("0.000"), 9) + ".\r\n", isInitializing);
                             }
                         }
                     }
@@ -637,42 +637,42 @@ namespace MELVANIA
                     }
                     if (Fires[n].ContamFlowRate < 0.0)
                     {
-                        double num150 = this.a(ConversionType.Airflow, Fires[n].ContamFlowRate);
+                        double num150 = this.ConvertUnits(ConversionType.Airflow, Fires[n].ContamFlowRate);
                         int num151 = Fires[n].AirwayNo;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'ContamFlowRate' FOR HEAT SOURCE " + num151.ToString("0") + ".    CURRENT INPUT = " + num150.ToString("0.00000000") + " FT\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].ContamConcentration < 0.0)
                     {
-                        double num152 = this.a(ConversionType.Concentration, Fires[n].ContamConcentration);
+                        double num152 = this.ConvertUnits(ConversionType.Concentration, Fires[n].ContamConcentration);
                         int num153 = Fires[n].AirwayNo;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'ContamConcentration' FOR HEAT SOURCE " + num153.ToString("0") + ".    CURRENT INPUT = " + num152.ToString("0.00000000") + " %\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].ContamConcentration > 100.0)
                     {
-                        double num154 = this.a(ConversionType.Concentration, Fires[n].ContamConcentration);
+                        double num154 = this.ConvertUnits(ConversionType.Concentration, Fires[n].ContamConcentration);
                         int num155 = Fires[n].AirwayNo;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'ContamConcentration' HIGHER THAN 100% FOR HEAT SOURCE " + num155.ToString("0") + ".    CURRENT INPUT = " + num154.ToString("0.00000000") + " %\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].O2ConcLeavingFire < 0.0)
                     {
-                        double num156 = this.a(ConversionType.Concentration, Fires[n].O2ConcLeavingFire);
+                        double num156 = this.ConvertUnits(ConversionType.Concentration, Fires[n].O2ConcLeavingFire);
                         int num157 = Fires[n].AirwayNo;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'O2ConcLeavingFire' FOR HEAT SOURCE " + num157.ToString("0") + ".    CURRENT INPUT = " + num156.ToString("0.00000000") + " FT\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].ContamPerCuFtO2 < 0.0)
                     {
-                        double num158 = this.a(ConversionType.ContamPerCuFtO2, Fires[n].ContamPerCuFtO2);
+                        double num158 = this.ConvertUnits(ConversionType.ContamPerCuFtO2, Fires[n].ContamPerCuFtO2);
                         int num159 = Fires[n].AirwayNo;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'ContamPerCuFtO2' FOR HEAT SOURCE " + num159.ToString("0") + ".    CURRENT INPUT = " + num158.ToString("0.00000000") + " FT\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].HeatPerCuFtO2 < 0.0)
                     {
-                        double num160 = this.a(ConversionType.HeatPerCuFtO2, Fires[n].HeatPerCuFtO2);
+                        double num160 = this.ConvertUnits(ConversionType.HeatPerCuFtO2, Fires[n].HeatPerCuFtO2);
                         int num160_2 = Fires[n].AirwayNo;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'HeatPerCuFtO2' FOR HEAT SOURCE " + num160_2.ToString("0") + ".    CURRENT INPUT = " + num160.ToString("0.00000000") + " FT\r\n", isInitializing);
                         return ValidationSuccessful;
@@ -687,7 +687,7 @@ namespace MELVANIA
                     }
                     if (Fires[n].StandardAirFlow < 0.0)
                     {
-                        double num163 = this.a(ConversionType.Airflow, Fires[n].StandardAirFlow);
+                        double num163 = this.ConvertUnits(ConversionType.Airflow, Fires[n].StandardAirFlow);
                         int num164 = Fires[n].AirwayNo;
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'StandardAirFlow' FOR HEAT SOURCE " + num164.ToString("0") + ".    CURRENT INPUT = " + num163.ToString("0.00000000") + " FT\r\n", isInitializing);
                         return ValidationSuccessful;
@@ -720,7 +720,7 @@ namespace MELVANIA
                     }
                     if (Fires[n].HeatPerCuFtO2 >= 500.0)
                     {
-                        double num171 = this.a(ConversionType.HeatPerCuFtO2, Fires[n].HeatPerCuFtO2);
+                        double num171 = this.ConvertUnits(ConversionType.HeatPerCuFtO2, Fires[n].HeatPerCuFtO2);
                         int num172 = Fires[n].AirwayNo;
                         CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'HeatPerCuFtO2' FOR HEAT SOURCE " + num172.ToString("0") + " IS UNLIKELY HIGH,  ANOMALOUS CONSEQUENCE MAY RESULT.    CURRENT INPUT = " + num171.ToString("0.00000000") + "\r\n", isInitializing);
                     }
@@ -753,8 +753,8 @@ namespace MELVANIA
             // Start temperatures outside -40..120 are accepted with a warning.
             if (startJunctionTemperature < -40.0 || startJunctionTemperature > 120.0)
             {
-                double num175 = this.a(ConversionType.Temperature, startJunctionTemperature);
-                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  CHECK UNLIKELY VALUE OF AIR TEMP. AT STARTING JUNCTION.\r\n THE CURRENT INPUT VALUE WAS" + this.a(num175.ToString(".00"), 9) + " (F).\r\n");
+                double num175 = this.ConvertUnits(ConversionType.Temperature, startJunctionTemperature);
+                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  CHECK UNLIKELY VALUE OF AIR TEMP. AT STARTING JUNCTION.\r\n THE CURRENT INPUT VALUE WAS" + this.AlignRight(num175.ToString(".00"), 9) + " (F).\r\n");
             }
             double timeEquillibrium = TimeEquillibrium;
             // Zero or negative equilibrium time is an error.
@@ -768,21 +768,21 @@ namespace MELVANIA
             // The three convergence criteria must each lie within 0.0001..1.0.
             if (fumeCriteria < 0.0001 || fumeCriteria > 1.0)
             {
-                double num177 = this.a(ConversionType.Concentration, fumeCriteria);
+                double num177 = this.ConvertUnits(ConversionType.Concentration, fumeCriteria);
                 CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'FumeCriteria'.    CURRENT INPUT = " + num177.ToString("0.00000000") + " %\r\n", isInitializing);
                 return ValidationSuccessful;
             }
             double cH4Criteria = CH4Criteria;
             if (cH4Criteria < 0.0001 || cH4Criteria > 1.0)
             {
-                double num178 = this.a(ConversionType.Concentration, cH4Criteria);
+                double num178 = this.ConvertUnits(ConversionType.Concentration, cH4Criteria);
                 CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'CH4Criteria'.    CURRENT INPUT = " + num178.ToString("0.00000000") + " %\r\n", isInitializing);
                 return ValidationSuccessful;
             }
             double temperatureCriteria = TemperatureCriteria;
             if (temperatureCriteria < 0.0001 || temperatureCriteria > 1.0)
             {
-                double num179 = this.a(ConversionType.Temperature, temperatureCriteria);
+                double num179 = this.ConvertUnits(ConversionType.Temperature, temperatureCriteria);
                 CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'TemperatureCriteria'.    CURRENT INPUT = " + num179.ToString("0.00000000") + " DEG.F\r\n", isInitializing);
                 return ValidationSuccessful;
             }
@@ -792,8 +792,8 @@ namespace MELVANIA
             double num181 = 0.5;
             if (InputUnits == EngineeringUnits.Metric)
             {
-                num180 = this.a(ConversionType.Pressure, 1E-10);
-                num181 = this.a(ConversionType.Pressure, 0.5);
+                num180 = this.ConvertUnits(ConversionType.Pressure, 1E-10);
+                num181 = this.ConvertUnits(ConversionType.Pressure, 0.5);
             }
             double pressureDropWarningLimit = PressureDropWarningLimit;
             if (pressureDropWarningLimit < num180 || pressureDropWarningLimit > num181)
@@ -805,7 +805,7 @@ namespace MELVANIA
                 }
                 else
                 {
-                    double num183 = this.a(ConversionType.Pressure, pressureDropWarningLimit);
+                    double num183 = this.ConvertUnits(ConversionType.Pressure, pressureDropWarningLimit);
                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'PressureDropWarningLimit'.    CURRENT INPUT = " + num183.ToString("0.00000000") + "\r\n", isInitializing);
                 }
                 return ValidationSuccessful;
@@ -813,21 +813,21 @@ namespace MELVANIA
             double fumeWarningLimit = FumeWarningLimit;
             if (fumeWarningLimit < 1E-10 || fumeWarningLimit > 1.0)
             {
-                double num184 = this.a(ConversionType.Concentration, fumeWarningLimit);
+                double num184 = this.ConvertUnits(ConversionType.Concentration, fumeWarningLimit);
                 CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'FumeWarningLimit'.    CURRENT INPUT = " + num184.ToString("0.00000000") + " %\r\n", isInitializing);
                 return ValidationSuccessful;
             }
             double cH4WarningLimit = CH4WarningLimit;
             if (cH4WarningLimit < 1E-10 || cH4WarningLimit > 10.0)
             {
-                double num185 = this.a(ConversionType.Concentration, cH4WarningLimit);
+                double num185 = this.ConvertUnits(ConversionType.Concentration, cH4WarningLimit);
                 CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'CH4WarningLimit'.    CURRENT INPUT = " + num185.ToString("0.00000000") + " %\r\n", isInitializing);
                 return ValidationSuccessful;
             }
             double temperatureLimit = TemperatureLimit;
             if (temperatureLimit < 1E-10 || temperatureLimit > 1000.0)
             {
-                double num186 = this.a(ConversionType.Temperature, temperatureLimit);
+                double num186 = this.ConvertUnits(ConversionType.Temperature, temperatureLimit);
                 CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'TemperatureLimit'.    CURRENT INPUT = " + num186.ToString("0.00000000") + " DEG.F\r\n", isInitializing);
                 return ValidationSuccessful;
             }
@@ -838,42 +838,42 @@ namespace MELVANIA
                 double averageDiffusivity = AverageDiffusivity;
                 if (averageDiffusivity < 1E-05 || averageDiffusivity > 10.0)
                 {
-                    double num187 = this.a(ConversionType.ThermalDiffusivity, averageDiffusivity);
+                    double num187 = this.ConvertUnits(ConversionType.ThermalDiffusivity, averageDiffusivity);
                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageDiffusivity'.    CURRENT INPUT = " + num187.ToString("0.00000000") + " FT2/HR\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 double averageConductivity = AverageConductivity;
                 if (averageConductivity < 1E-05 || averageConductivity > 50.0)
                 {
-                    double num188 = this.a(ConversionType.ThermalConductivity, averageConductivity);
+                    double num188 = this.ConvertUnits(ConversionType.ThermalConductivity, averageConductivity);
                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageConductivity'.    CURRENT INPUT = " + num188.ToString("0.00000000") + " BTU/HR*FT*F\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 double averageFrictionFactor = AverageFrictionFactor;
                 if (averageFrictionFactor < 10.0 || averageFrictionFactor > 1000.0)
                 {
-                    double num189 = this.a(ConversionType.FrictionFactor, averageFrictionFactor);
+                    double num189 = this.ConvertUnits(ConversionType.FrictionFactor, averageFrictionFactor);
                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageFrictionFactor'.    CURRENT INPUT = " + num189.ToString("0.00000000") + " LBM*MIN2/FT4\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 double averageLength = AverageLength;
                 if (averageLength < 10.0 || averageLength > 3000.0)
                 {
-                    double num190 = this.a(ConversionType.Length, averageLength);
+                    double num190 = this.ConvertUnits(ConversionType.Length, averageLength);
                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageLength'.    CURRENT INPUT = " + num190.ToString("0.00000000") + " FT\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 double averageCrossSection = AverageCrossSection;
                 if (averageCrossSection < 0.10000000000000001 || averageCrossSection > 500.0)
                 {
-                    double num192 = this.a(ConversionType.Area, averageCrossSection);
+                    double num192 = this.ConvertUnits(ConversionType.Area, averageCrossSection);
                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageCrossSection'.    CURRENT INPUT = " + num192.ToString("0.00000000") + " FT2\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 double averagePerimiter = AveragePerimiter;
                 if (averagePerimiter < 0.10000000000000001 || averagePerimiter > 100.0)
                 {
-                    double num194 = this.a(ConversionType.Length, averagePerimiter);
+                    double num194 = this.ConvertUnits(ConversionType.Length, averagePerimiter);
                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AveragePerimiter'.    CURRENT INPUT = " + num194.ToString("0.00000000") + " FT\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
