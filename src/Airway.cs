@@ -42,7 +42,7 @@ namespace MELVANIA
         internal double ReferenceTemperature;
 
         [XmlIgnore()]
-        internal double WetBulbTemperature;
+        internal double StandardResistance;
 
         [XmlIgnore()]
         internal double HeatFlux;

@@ -28,7 +28,7 @@ namespace MELVANIA
                   + " NOT FOUND, DATA IGNORED.");
             return;
           }
-          this.Airways[normalIndex].WetBulbTemperature = normalEvent.StandardResistance;
+          this.Airways[normalIndex].StandardResistance = normalEvent.StandardResistance;
           // Both temperatures get 460 added, putting them on the absolute Rankine scale. The
           // stored resistance is the standard value scaled by the square of their ratio. Example:
           // 80 and 60 give 540 and 520, and 2.0 × (540/520)² ≈ 2.157.
@@ -36,7 +36,7 @@ namespace MELVANIA
           double airwayTemperatureSquared = Module1.Power(airwayTemperature, 2);
           double absoluteReferenceTemperature = (this.ReferenceTemperature + 460);
           double referenceTemperatureSquared = Module1.Power(absoluteReferenceTemperature, 2);
-          this.Airways[normalIndex].Resistance = this.Airways[normalIndex].WetBulbTemperature * airwayTemperatureSquared / referenceTemperatureSquared;
+          this.Airways[normalIndex].Resistance = this.Airways[normalIndex].StandardResistance * airwayTemperatureSquared / referenceTemperatureSquared;
           this.Airways[normalIndex].Type = 0;
           // Only the first fan on this airway is removed. The break is also needed because
           // RemoveAt shifts the later fans down, which would make the indexes in this loop skip an
@@ -57,7 +57,7 @@ namespace MELVANIA
             COutput.OutMsg("\r\n\r\n * ATTENTION *  AIRWAY " 
                   + this.AlignRight(this.Airways[normalIndex].Number.ToString("0"), 4) 
                   + " BECAME AN ORDINARY AIRWAY WITH\r\n");
-            double resistance = this.ConvertUnits(ConversionType.Resistance, this.Airways[normalIndex].WetBulbTemperature, this.OutputUnits);
+            double resistance = this.ConvertUnits(ConversionType.Resistance, this.Airways[normalIndex].StandardResistance, this.OutputUnits);
             COutput.OutMsg(" R =" 
                   + this.AlignRight(resistance.ToString(".000"), 9) 
                   + " AT" 

@@ -391,9 +391,9 @@ namespace MELVANIA
                     // about 0.385.
                     Airways[i].Resistance = Airways[i].FrictionFactor * Airways[i].Length * Airways[i].Perimeter / (System.Math.Pow(Airways[i].CrossSectionalArea, 3.0) * 5.2000000000000002) * ReferenceDensity / 0.075;
                 }
-                // Stores the final resistance, given or computed, in b. This runs for every airway
-                // that reaches this point, whatever its type.
-                Airways[i].WetBulbTemperature = Airways[i].Resistance;
+                // Stores the final resistance, given or computed, as the standard resistance. This runs
+                // for every airway that reaches this point, whatever its type.
+                Airways[i].StandardResistance = Airways[i].Resistance;
             }
             // Junction data and fan curves are checked only when junctions are not omitted.
             if (OmitJunctions <= 0)
