@@ -8,7 +8,7 @@ namespace MELVANIA
       nx = 99999;
       nv = 40;
       nu = 30;
-      ns = 2000;
+      maxAirflowIterations = 2000;
       nt = 4000;
       // nw is four times nt. With nt at 4000, nw is 16000.
       nw = nt << 2;
@@ -18,7 +18,7 @@ namespace MELVANIA
     }
     internal void ApplyEvent(MELVANIA.Events.SimulationEvent simEvent) {
       // EventType values start at 1, so case 0 handles type 1 and case 6 handles type 7.
-      switch (((int) (simEvent.EventType - 1))) {
+      switch (simEvent.EventType - 1) {
         case 0: {
           MELVANIA.Events.AirwayEvents.AirwayNormalEvent normalEvent = ((MELVANIA.Events.AirwayEvents.AirwayNormalEvent) (simEvent));
           int normalIndex = this.FindAirwayIndex(normalEvent.AirwayNo);
@@ -45,7 +45,7 @@ namespace MELVANIA
             if ((this.Fans[fanIndex].AirwayNo == normalEvent.AirwayNo)) {
               this.Fans.RemoveAt(fanIndex);
               if ((this.phase == MFirePhase.MFire2)) {
-                this.pg = 1;
+                this.fanSetChanged = 1;
               }
               // NumOfFans must stay equal to the number of entries in Fans, because later code
               // indexes the newest fan as NumOfFans - 1.
@@ -139,7 +139,7 @@ namespace MELVANIA
           if (!fanUpdated) {
             if (((this.phase == MFirePhase.MFire2) 
                   && (this.NumOfFans == 0))) {
-              this.pg = 1;
+              this.fanSetChanged = 1;
             }
             // The count is raised before the check against 30, so the check tests the count
             // including the new fan. When the limit is exceeded, the count is restored.
@@ -198,7 +198,7 @@ namespace MELVANIA
               this.Fans[(this.NumOfFans - 1)].FlowPoints[pointIndex] = pressures[pointIndex];
             }
             if ((this.phase == MFirePhase.MFire2)) {
-              this.pg = 1;
+              this.fanSetChanged = 1;
               reportFanIndex = (this.NumOfFans - 1);
             }
           }

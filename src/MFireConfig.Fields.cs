@@ -88,7 +88,7 @@ namespace MELVANIA
         internal double simulatedTime;
         internal int junctionSweepCount;
         internal double savedTimeIncrement;
-        internal int pg;
+        internal int fanSetChanged;
         internal int meshCount;
         internal double totalNvp;
         internal int[] airwayOrder;
@@ -100,7 +100,7 @@ namespace MELVANIA
         internal static int nx;
         internal static int nv;
         internal static int nu;
-        internal static int ns;
+        internal static int maxAirflowIterations;
         internal static int nt;
         internal static int nw;
         internal static bool nz;

@@ -207,7 +207,7 @@ namespace MELVANIA
             }
 
             bool balanced = false;
-            for (int iteration = 0; iteration < ns && !balanced; iteration++)
+            for (int iteration = 0; iteration < maxAirflowIterations && !balanced; iteration++)
             {
                 balanced = true;
                 foreach (Mesh mesh in Meshes)
@@ -280,7 +280,7 @@ namespace MELVANIA
             }
             if (!balanced)
             {
-                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE AIRFLOW DID NOT BALANCE WITHIN " + ns + " ITERATIONS.\r\n", true);
+                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE AIRFLOW DID NOT BALANCE WITHIN " + maxAirflowIterations + " ITERATIONS.\r\n", true);
             }
             for (int i = 0; i < NumOfAirways; i++)
             {

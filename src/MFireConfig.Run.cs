@@ -95,10 +95,10 @@ namespace MELVANIA
                 SimulationEvent due;
                 while ((due = NextDueEvent(pending)) != null)
                 {
-                    pg = 0;
+                    fanSetChanged = 0;
                     ApplyEvent(due);
                     // Airway events (types 1 to 4) change a resistance, a type or the fan set.
-                    changed = changed || due.EventType <= 4 || pg != 0;
+                    changed = changed || due.EventType <= 4 || fanSetChanged != 0;
                     if (due.Periodic && due.RecurringInterval > 0.0)
                     {
                         due.TS += due.RecurringInterval;
