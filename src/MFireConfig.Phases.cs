@@ -167,7 +167,6 @@ namespace MELVANIA
         {
             try
             {
-                //CSIM_3
                 initStage = 0;
                 phase = MFirePhase.MFire1A;
                 // isInitializing is true only while ValidateConfiguration runs. If validation
@@ -189,7 +188,6 @@ namespace MELVANIA
         {
             try
             {
-                //CSIM_3
                 initStage = 0;
                 // The transient phase starts from a clean state: iteration, time, sweep and event
                 // counters are all reset to zero. The sweep begins at junction index 1 with
@@ -216,17 +214,16 @@ namespace MELVANIA
                     // temperature copied into the "0" fields as the transient start values. Any
                     // other value leaves the earlier snapshot as it is, because the break runs
                     // before the first copy.
-                    ref double iAirwayFlowRate = ref Airways[i].FlowRate; ref double iQ0_1 = ref Airways[i].AirwayFlowRate0; iQ0_1 = iAirwayFlowRate;
-                    ref double iC = ref Airways[i].Contaminant;           ref double iC0 = ref Airways[i].Contaminant0;           iC0 = iC;
-                    ref double iT = ref Airways[i].Temperature;           ref double iT0 = ref Airways[i].Temperature0;           iT0 = iT;
+                    Airways[i].AirwayFlowRate0 = Airways[i].FlowRate;
+                    Airways[i].Contaminant0 = Airways[i].Contaminant;
+                    Airways[i].Temperature0 = Airways[i].Temperature;
                 }
                 for (int i = 0; i < NumOfJunctions; i++)
                 {
                     if (TransientState != 1) { break; }
                     // This is the junction-temperature snapshot, under the same TransientState ==
-                    // 1 rule as the airway loop above. It writes through ref, so Temperature0 in
-                    // the stored junction itself is changed.
-                    ref double iJnxTemperature = ref Junctions[i].Temperature; ref double iT0_2 = ref Junctions[i].Temperature0; iT0_2 = iJnxTemperature;
+                    // 1 rule as the airway loop above.
+                    Junctions[i].Temperature0 = Junctions[i].Temperature;
                 }
 
                 // The event cursor and time-since-event are reset so that event processing
@@ -271,14 +268,9 @@ namespace MELVANIA
                 // airways times junctions comparisons.
                 for (int iAWcnt = 0; iAWcnt < Airways.Count; iAWcnt++)
                 {
-                    int tmpAirwaySatrtJString = Airways[iAWcnt].StartJunction;
-                    int tmpAirwayEndJString = Airways[iAWcnt].EndJunction;
-
                     for (int iJcnt = 0; iJcnt < Junctions.Count; iJcnt++)
                     {
-                        int tmpJunctionNumber = Junctions[iJcnt].Number;
-
-                        if (tmpJunctionNumber == tmpAirwaySatrtJString)
+                        if (Junctions[iJcnt].Number == Airways[iAWcnt].StartJunction)
                         {
                             // The stored value is the airway's position in Airways, not its
                             // Number. Readers must index Airways with it, as the debug dump below
@@ -289,7 +281,7 @@ namespace MELVANIA
                         // This is a separate if rather than an else. An airway that starts and
                         // ends at the same junction is therefore listed as both outgoing and
                         // incoming there.
-                        if (tmpJunctionNumber == tmpAirwayEndJString)
+                        if (Junctions[iJcnt].Number == Airways[iAWcnt].EndJunction)
                         {
                             Junctions[iJcnt].InboundAirways.Add(iAWcnt);
                         }
@@ -342,7 +334,6 @@ namespace MELVANIA
         {
             try
             {
-                //CSIM_3
                 initStage = 1;
                 phase = MFirePhase.MFire1B;
                 isInitializing = true;
