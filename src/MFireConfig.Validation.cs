@@ -87,13 +87,11 @@ namespace MELVANIA
                     {
                         // The value is converted to the display units only for the message. The
                         // stored density keeps its internal value.
-                        double num4 = this.ConvertUnits(ConversionType.Density, referenceDensity, EngineeringUnits.Imperial);
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + num4.ToString("0.00000000") + " LBM/FT3\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Density, referenceDensity, EngineeringUnits.Imperial).ToString("0.00000000") + " LBM/FT3\r\n", isInitializing);
                     }
                     else
                     {
-                        double num5 = this.ConvertUnits(ConversionType.Density, referenceDensity, OutputUnits);
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + num5.ToString("0.00000000") + " KG/M3\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Density, referenceDensity, OutputUnits).ToString("0.00000000") + " KG/M3\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
@@ -101,13 +99,11 @@ namespace MELVANIA
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        double num6 = this.ConvertUnits(ConversionType.Density, referenceDensity, EngineeringUnits.Imperial);
-                        CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + num6.ToString("0.00000000") + " LBM/FT3\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Density, referenceDensity, EngineeringUnits.Imperial).ToString("0.00000000") + " LBM/FT3\r\n", isInitializing);
                     }
                     else
                     {
-                        double num7 = this.ConvertUnits(ConversionType.Density, referenceDensity, OutputUnits);
-                        CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + num7.ToString("0.00000000") + " KG/M3\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  REF. DENSITY MUST MATCH REF. TEMPERATURE AND  ATM. PRESSURE.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Density, referenceDensity, OutputUnits).ToString("0.00000000") + " KG/M3\r\n", isInitializing);
                     }
                 }
             }
@@ -116,23 +112,20 @@ namespace MELVANIA
             int num8 = MaxTemperatureIterations;
             if (num8 < 5 || num8 > 80)
             {
-                int num9 = num8;
-                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'MaxTemperatureIterations' MUST HAVE A VALUE OF 5 TO 80.    CURRENT INPUT = " + num9.ToString("0") + "\r\n DEFAULTING TO 10\r\n");
+                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'MaxTemperatureIterations' MUST HAVE A VALUE OF 5 TO 80.    CURRENT INPUT = " + num8.ToString("0") + "\r\n DEFAULTING TO 10\r\n");
                 MaxTemperatureIterations = 10;
             }
             int num10 = MaxDynamicIterations;
             if (num10 < 5 || num10 > 80)
             {
-                int num11 = num10;
-                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'MaxDynamicIterations' MUST HAVE A VALUE OF 5 TO 80.    CURRENT INPUT = " + num11.ToString("0") + "\r\n DEFAULTING TO 10\r\n");
+                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'MaxDynamicIterations' MUST HAVE A VALUE OF 5 TO 80.    CURRENT INPUT = " + num10.ToString("0") + "\r\n DEFAULTING TO 10\r\n");
                 MaxDynamicIterations = 10;
             }
             int num12 = OutputDetail;
             // OutputDetail accepts only -2, -1, 0 or 1. Any other value is a hard error.
             if (num12 != 1 && num12 != 0 && num12 != -1 && num12 != -2)
             {
-                int num13 = num12;
-                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'OutputDetail' MUST HAVE A VALUE OF '1', '0', '-1' or '-2'.    CURRENT INPUT = " + num13.ToString("0") + "\r\n");
+                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'OutputDetail' MUST HAVE A VALUE OF '1', '0', '-1' or '-2'.    CURRENT INPUT = " + num12.ToString("0") + "\r\n");
                 return ValidationSuccessful;
             }
             // Omitting junctions forces network-only mode. Several later checks also skip the
@@ -149,51 +142,36 @@ namespace MELVANIA
                 // warning. The same rule applies to both junction ends.
                 if (Airways[i].Number < 0)
                 {
-                    int num14 = Airways[i].Number;
-                    int num15 = i;
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'Airways[" + num15.ToString("0") + "]->Number' CANNOT BE NEGATIVE.  CURRENT INPUT = " + num14.ToString("0") + "\r\n");
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'Airways[" + i.ToString("0") + "]->Number' CANNOT BE NEGATIVE.  CURRENT INPUT = " + Airways[i].Number.ToString("0") + "\r\n");
                     return ValidationSuccessful;
                 }
                 if (Airways[i].Number > 99999)
                 {
-                    int num16 = Airways[i].Number;
-                    int num17 = 99999;
-                    int num18 = i;
-                    CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'Airways[" + num18.ToString("0") + "]->Number' IS GREATER THAN " + num17.ToString() + ".  CURRENT INPUT = " + num16.ToString("0") + "\r\n");
+                    CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'Airways[" + i.ToString("0") + "]->Number' IS GREATER THAN " + 99999.ToString() + ".  CURRENT INPUT = " + Airways[i].Number.ToString("0") + "\r\n");
                 }
                 if (Airways[i].StartJunction < 0)
                 {
-                    int num19 = Airways[i].StartJunction;
-                    int num20 = Airways[i].Number;
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'StartJunction' FOR AIRWAY " + num20.ToString("0") + " CANNOT BE NEGATIVE.    CURRENT INPUT = " + num19.ToString("0") + "\r\n");
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'StartJunction' FOR AIRWAY " + Airways[i].Number.ToString("0") + " CANNOT BE NEGATIVE.    CURRENT INPUT = " + Airways[i].StartJunction.ToString("0") + "\r\n");
                     return ValidationSuccessful;
                 }
                 if (Airways[i].StartJunction > 99999)
                 {
-                    int num21 = Airways[i].StartJunction;
-                    int num22 = Airways[i].Number;
-                    CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE 'StartJunction' FOR AIRWAY " + num22.ToString("0") + " IS GREATER THAN " + 99999.ToString() + ".    CURRENT INPUT = " + num21.ToString("0") + "\r\n");
+                    CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE 'StartJunction' FOR AIRWAY " + Airways[i].Number.ToString("0") + " IS GREATER THAN " + 99999.ToString() + ".    CURRENT INPUT = " + Airways[i].StartJunction.ToString("0") + "\r\n");
                 }
                 if (Airways[i].EndJunction < 0)
                 {
-                    int num23 = Airways[i].EndJunction;
-                    int num24 = Airways[i].Number;
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'EndJunction' FOR AIRWAY " + num24.ToString("0") + " CANNOT BE NEGATIVE.    CURRENT INPUT = " + num23.ToString("0") + "\r\n");
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'EndJunction' FOR AIRWAY " + Airways[i].Number.ToString("0") + " CANNOT BE NEGATIVE.    CURRENT INPUT = " + Airways[i].EndJunction.ToString("0") + "\r\n");
                     return ValidationSuccessful;
                 }
                 if (Airways[i].EndJunction > 99999)
                 {
-                    int num25 = Airways[i].EndJunction;
-                    int num26 = Airways[i].Number;
-                    CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE 'EndJunction' FOR AIRWAY " + num26.ToString("0") + " IS GREATER THAN " + 99999.ToString() + ".    CURRENT INPUT = " + num25.ToString("0") + "\r\n");
+                    CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE 'EndJunction' FOR AIRWAY " + Airways[i].Number.ToString("0") + " IS GREATER THAN " + 99999.ToString() + ".    CURRENT INPUT = " + Airways[i].EndJunction.ToString("0") + "\r\n");
                 }
                 // Airway type must be -1, 0 or 1. Later checks read -1 as fixed airflow, 0 as
                 // resistance-based, and 1 as a fan airway.
                 if (Airways[i].Type < -1 || Airways[i].Type > 1)
                 {
-                    int num27 = Airways[i].Type;
-                    int num28 = Airways[i].Number;
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'Type' FOR AIRWAY " + num28.ToString("0") + " MUST HAVE A VALUE OF '-1', '0' OR '1'.    CURRENT INPUT = " + num27.ToString("0") + "\r\n");
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'Type' FOR AIRWAY " + Airways[i].Number.ToString("0") + " MUST HAVE A VALUE OF '-1', '0' OR '1'.    CURRENT INPUT = " + Airways[i].Type.ToString("0") + "\r\n");
                     return ValidationSuccessful;
                 }
                 // Negative friction factor, length, area or perimeter is an error. Zero passes
@@ -202,17 +180,13 @@ namespace MELVANIA
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        double num29 = Airways[i].FrictionFactor;
-                        double num30 = this.ConvertUnits(ConversionType.FrictionFactor, num29, OutputUnits);
                         int num31 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + num31.ToString("0") + ".    CURRENT INPUT = " + num30.ToString("0.00000000") + " LBM*MIN2/FT4\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + num31.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.FrictionFactor, Airways[i].FrictionFactor, OutputUnits).ToString("0.00000000") + " LBM*MIN2/FT4\r\n", isInitializing);
                     }
                     else
                     {
-                        double num32 = Airways[i].FrictionFactor;
-                        double num33 = this.ConvertUnits(ConversionType.FrictionFactor, num32, OutputUnits);
                         int num31 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + num31.ToString("0") + ".    CURRENT INPUT = " + num33.ToString("0.00000000") + " KG/M3\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + num31.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.FrictionFactor, Airways[i].FrictionFactor, OutputUnits).ToString("0.00000000") + " KG/M3\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
@@ -220,17 +194,11 @@ namespace MELVANIA
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        double num34 = Airways[i].Length;
-                        double num35 = this.ConvertUnits(ConversionType.Length, num34, OutputUnits);
-                        int num36 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Length' FOR AIRWAY " + num36.ToString("0") + ".    CURRENT INPUT = " + num35.ToString("0.00000000") + " FT\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Length' FOR AIRWAY " + Airways[i].Number.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Length, Airways[i].Length, OutputUnits).ToString("0.00000000") + " FT\r\n", isInitializing);
                     }
                     else
                     {
-                        double num37 = Airways[i].Length;
-                        double num38 = this.ConvertUnits(ConversionType.Length, num37, OutputUnits);
-                        int num39 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Length' FOR AIRWAY " + num39.ToString("0") + ".    CURRENT INPUT = " + num38.ToString("0.00000000") + " M\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Length' FOR AIRWAY " + Airways[i].Number.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Length, Airways[i].Length, OutputUnits).ToString("0.00000000") + " M\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
@@ -238,17 +206,11 @@ namespace MELVANIA
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        double num40 = Airways[i].CrossSectionalArea;
-                        double num41 = this.ConvertUnits(ConversionType.Area, num40, OutputUnits);
-                        int num42 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'CrossSectionalArea' FOR AIRWAY " + num42.ToString("0") + ".    CURRENT INPUT = " + num41.ToString("0.00000000") + " FT2\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'CrossSectionalArea' FOR AIRWAY " + Airways[i].Number.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Area, Airways[i].CrossSectionalArea, OutputUnits).ToString("0.00000000") + " FT2\r\n", isInitializing);
                     }
                     else
                     {
-                        double num43 = Airways[i].CrossSectionalArea;
-                        double num44 = this.ConvertUnits(ConversionType.Area, num43, OutputUnits);
-                        int num45 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'CrossSectionalArea' FOR AIRWAY " + num45.ToString("0") + ".    CURRENT INPUT = " + num44.ToString("0.00000000") + " M2\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'CrossSectionalArea' FOR AIRWAY " + Airways[i].Number.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Area, Airways[i].CrossSectionalArea, OutputUnits).ToString("0.00000000") + " M2\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
@@ -256,17 +218,11 @@ namespace MELVANIA
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        double num46 = Airways[i].Perimeter;
-                        double num47 = this.ConvertUnits(ConversionType.Length, num46, OutputUnits);
-                        int num48 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Perimeter' FOR AIRWAY " + num48.ToString("0") + ".    CURRENT INPUT = " + num47.ToString("0.00000000") + " FT\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Perimeter' FOR AIRWAY " + Airways[i].Number.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Length, Airways[i].Perimeter, OutputUnits).ToString("0.00000000") + " FT\r\n", isInitializing);
                     }
                     else
                     {
-                        double num49 = Airways[i].Perimeter;
-                        double num50 = this.ConvertUnits(ConversionType.Length, num49, OutputUnits);
-                        int num51 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Perimeter' FOR AIRWAY " + num51.ToString("0") + ".    CURRENT INPUT = " + num50.ToString("0.00000000") + " M\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'Perimeter' FOR AIRWAY " + Airways[i].Number.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Length, Airways[i].Perimeter, OutputUnits).ToString("0.00000000") + " M\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
@@ -277,21 +233,11 @@ namespace MELVANIA
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        int num52 = Airways[i].Number;
-                        double num53 = Airways[i].Perimeter;
-                        double num54 = this.ConvertUnits(ConversionType.Length, num53, OutputUnits);
-                        double num55 = Airways[i].CrossSectionalArea;
-                        double num56 = this.ConvertUnits(ConversionType.Area, num55, OutputUnits);
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num56.ToString("0.00000000") + " FT2) AND " + " 'Perimeter' (" + num54.ToString("0.00000000") + " FT) FOR AIRWAY " + num52.ToString("0") + " ARE UNREASONABLE.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + this.ConvertUnits(ConversionType.Area, Airways[i].CrossSectionalArea, OutputUnits).ToString("0.00000000") + " FT2) AND " + " 'Perimeter' (" + this.ConvertUnits(ConversionType.Length, Airways[i].Perimeter, OutputUnits).ToString("0.00000000") + " FT) FOR AIRWAY " + Airways[i].Number.ToString("0") + " ARE UNREASONABLE.\r\n", isInitializing);
                     }
                     else
                     {
-                        int num58 = Airways[i].Number;
-                        double num59 = Airways[i].Perimeter;
-                        double num60 = this.ConvertUnits(ConversionType.Length, num59, OutputUnits);
-                        double num61 = Airways[i].CrossSectionalArea;
-                        double num62 = this.ConvertUnits(ConversionType.Area, num61, OutputUnits);
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num62.ToString("0.00000000") + " M2) AND " + " 'Perimeter' (" + num60.ToString("0.00000000") + " M) FOR AIRWAY " + num58.ToString("0") + " ARE UNREASONABLE.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + this.ConvertUnits(ConversionType.Area, Airways[i].CrossSectionalArea, OutputUnits).ToString("0.00000000") + " M2) AND " + " 'Perimeter' (" + this.ConvertUnits(ConversionType.Length, Airways[i].Perimeter, OutputUnits).ToString("0.00000000") + " M) FOR AIRWAY " + Airways[i].Number.ToString("0") + " ARE UNREASONABLE.\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
@@ -299,17 +245,11 @@ namespace MELVANIA
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        int num64 = Airways[i].Number;
-                        double num65 = Airways[i].CrossSectionalArea;
-                        double num66 = this.ConvertUnits(ConversionType.Area, num65, OutputUnits);
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num66.ToString("0.00000000") + " FT2) FOR AIRWAY " + num64.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + this.ConvertUnits(ConversionType.Area, Airways[i].CrossSectionalArea, OutputUnits).ToString("0.00000000") + " FT2) FOR AIRWAY " + Airways[i].Number.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     else
                     {
-                        int num68 = Airways[i].Number;
-                        double num69 = Airways[i].CrossSectionalArea;
-                        double num70 = this.ConvertUnits(ConversionType.Area, num69, OutputUnits);
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + num70.ToString("0.00000000") + " M2) FOR AIRWAY " + num68.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CrossSectionalArea' (" + this.ConvertUnits(ConversionType.Area, Airways[i].CrossSectionalArea, OutputUnits).ToString("0.00000000") + " M2) FOR AIRWAY " + Airways[i].Number.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
@@ -317,17 +257,11 @@ namespace MELVANIA
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        int num72 = Airways[i].Number;
-                        double num73 = Airways[i].Perimeter;
-                        double num74 = this.ConvertUnits(ConversionType.Length, num73, OutputUnits);
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'Perimeter' (" + num74.ToString("0.00000000") + " FT) FOR AIRWAY " + num72.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'Perimeter' (" + this.ConvertUnits(ConversionType.Length, Airways[i].Perimeter, OutputUnits).ToString("0.00000000") + " FT) FOR AIRWAY " + Airways[i].Number.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     else
                     {
-                        int num76 = Airways[i].Number;
-                        double num77 = Airways[i].Perimeter;
-                        double num78 = this.ConvertUnits(ConversionType.Length, num77, OutputUnits);
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'Perimeter' (" + num78.ToString("0.00000000") + " M) FOR AIRWAY " + num76.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'Perimeter' (" + this.ConvertUnits(ConversionType.Length, Airways[i].Perimeter, OutputUnits).ToString("0.00000000") + " M) FOR AIRWAY " + Airways[i].Number.ToString("0") + " IS UNREASONABLE.\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
@@ -337,17 +271,11 @@ namespace MELVANIA
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        double num80 = Airways[i].FlowRate;
-                        double num81 = this.ConvertUnits(ConversionType.Airflow, num80, OutputUnits);
-                        int num82 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE SPECIFIED FIXED AIRFLOW FOR AIRWAY " + num82.ToString("0") + " WAS\r\n UNLIKELY SMALL OR NEGATIVE.  INPUT OF Q WAS " + this.AlignRight(num81.ToString("0.0"), 12) + " FT3/MIN\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE SPECIFIED FIXED AIRFLOW FOR AIRWAY " + Airways[i].Number.ToString("0") + " WAS\r\n UNLIKELY SMALL OR NEGATIVE.  INPUT OF Q WAS " + this.AlignRight(this.ConvertUnits(ConversionType.Airflow, Airways[i].FlowRate, OutputUnits).ToString("0.0"), 12) + " FT3/MIN\r\n", isInitializing);
                     }
                     else
                     {
-                        double num83 = Airways[i].FlowRate;
-                        double num84 = this.ConvertUnits(ConversionType.Airflow, num83, OutputUnits);
-                        int num85 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE SPECIFIED FIXED AIRFLOW FOR AIRWAY " + num85.ToString("0") + " WAS\r\n UNLIKELY SMALL OR NEGATIVE.  INPUT OF Q WAS " + this.AlignRight(num84.ToString("0.0"), 12) + " M3/SEC\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE SPECIFIED FIXED AIRFLOW FOR AIRWAY " + Airways[i].Number.ToString("0") + " WAS\r\n UNLIKELY SMALL OR NEGATIVE.  INPUT OF Q WAS " + this.AlignRight(this.ConvertUnits(ConversionType.Airflow, Airways[i].FlowRate, OutputUnits).ToString("0.0"), 12) + " M3/SEC\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
@@ -359,20 +287,13 @@ namespace MELVANIA
                     Airways[i].FlowRate = 0.0;
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        int num87 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + num87.ToString("0") + " is " + num86 + " and less than " + 0.0 + ".\n");
-                        int num88 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + num88.ToString("0") + " HAS BEEN SET TO " + 0.0 + ".\n");
+                        CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + Airways[i].Number.ToString("0") + " is " + num86 + " and less than " + 0.0 + ".\n");
+                        CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + Airways[i].Number.ToString("0") + " HAS BEEN SET TO " + 0.0 + ".\n");
                     }
                     else
                     {
-                        int num93 = Airways[i].Number;
-                        double num90 = this.ConvertUnits(ConversionType.Airflow, 0.0, OutputUnits);
-                        double num92 = this.ConvertUnits(ConversionType.Airflow, num86, OutputUnits);
-                        CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + num93.ToString("0") + " is " + num92 + " and less than " + num90.ToString() + ".\n");
-                        int num94 = Airways[i].Number;
-                        double num96 = this.ConvertUnits(ConversionType.Airflow, 0.0, OutputUnits);
-                        CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + num94.ToString("0") + " HAS BEEN SET TO " + num96.ToString() + ".\n");
+                        CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + Airways[i].Number.ToString("0") + " is " + this.ConvertUnits(ConversionType.Airflow, num86, OutputUnits) + " and less than " + this.ConvertUnits(ConversionType.Airflow, 0.0, OutputUnits).ToString() + ".\n");
+                        CLogger.LogMsg(LogSeverityLevel.WARNING, " * WARNING *  THE FLOWRATE FOR AIRWAY " + Airways[i].Number.ToString("0") + " HAS BEEN SET TO " + this.ConvertUnits(ConversionType.Airflow, 0.0, OutputUnits).ToString() + ".\n");
                     }
                 }
                 // A type-0 airway with no positive resistance gets one computed from its size. If
@@ -382,8 +303,7 @@ namespace MELVANIA
                 {
                     if (Airways[i].CrossSectionalArea <= 0.0 || Airways[i].Length <= 0.0)
                     {
-                        int num97 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  NO RESISTANCE AND DIMENSION (OR KF) WERE STATED FOR AIRWAY " + num97.ToString("0") + "\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  NO RESISTANCE AND DIMENSION (OR KF) WERE STATED FOR AIRWAY " + Airways[i].Number.ToString("0") + "\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     // R = K * L * P / (5.2 * A^3), scaled by density / 0.075. For example, K=100,
@@ -404,9 +324,7 @@ namespace MELVANIA
                     // here.
                     if (Junctions[num102].Number <= 0 || Junctions[num102].Number > 99999)
                     {
-                        int num103 = Junctions[num102].Number;
-                        int num104 = num102;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'Junctions[" + num104.ToString("0") + "]->Number' MUST HAVE A VALUE OF 1 TO " + 99999.ToString() + ".    CURRENT INPUT = " + num103.ToString("0") + "\r\n");
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'Junctions[" + num102.ToString("0") + "]->Number' MUST HAVE A VALUE OF 1 TO " + 99999.ToString() + ".    CURRENT INPUT = " + Junctions[num102].Number.ToString("0") + "\r\n");
                         return ValidationSuccessful;
                     }
                     // Methane outside 0..100 percent is an error. Above 5 percent only produces a
@@ -415,15 +333,11 @@ namespace MELVANIA
                     {
                         if (OutputUnits == EngineeringUnits.Imperial)
                         {
-                            int num105 = Junctions[num102].Number;
-                            double num106 = this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
-                            CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CH4InitialConc' (" + num106.ToString("0.00000000") + " %) FOR JUNCTION " + num105.ToString("0") + " IS INVALID.  IT MUST BE WITHIN 0.0 (NO CH4) AND 100.0 (PURE CH4).\r\n", isInitializing);
+                            CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CH4InitialConc' (" + this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits).ToString("0.00000000") + " %) FOR JUNCTION " + Junctions[num102].Number.ToString("0") + " IS INVALID.  IT MUST BE WITHIN 0.0 (NO CH4) AND 100.0 (PURE CH4).\r\n", isInitializing);
                         }
                         else
                         {
-                            int num107 = Junctions[num102].Number;
-                            double num108 = this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
-                            CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CH4InitialConc' (" + num108.ToString("0.00000000") + " %) FOR JUNCTION " + num107.ToString("0") + " IS INVALID.  IT MUST BE WITHIN 0.0 (NO CH4) AND 100.0 (PURE CH4).\r\n", isInitializing);
+                            CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE 'CH4InitialConc' (" + this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits).ToString("0.00000000") + " %) FOR JUNCTION " + Junctions[num102].Number.ToString("0") + " IS INVALID.  IT MUST BE WITHIN 0.0 (NO CH4) AND 100.0 (PURE CH4).\r\n", isInitializing);
                         }
                         return ValidationSuccessful;
                     }
@@ -431,15 +345,11 @@ namespace MELVANIA
                     {
                         if (OutputUnits == EngineeringUnits.Imperial)
                         {
-                            int num109 = Junctions[num102].Number;
-                            double num110 = this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
-                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF CH4 CONCENTRATION" + this.AlignRight(num110.ToString("0.0"), 6) + " %\r\n AT JUNCTION " + this.AlignRight(num109.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
+                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF CH4 CONCENTRATION" + this.AlignRight(this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits).ToString("0.0"), 6) + " %\r\n AT JUNCTION " + this.AlignRight(Junctions[num102].Number.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
                         }
                         else
                         {
-                            int num111 = Junctions[num102].Number;
-                            double num112 = this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits);
-                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'CH4InitialConc' (" + this.AlignRight(num112.ToString("0.0"), 6) + " %\r\n AT JUNCTION " + this.AlignRight(num111.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
+                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'CH4InitialConc' (" + this.AlignRight(this.ConvertUnits(ConversionType.Concentration, Junctions[num102].CH4InitialConc, OutputUnits).ToString("0.0"), 6) + " %\r\n AT JUNCTION " + this.AlignRight(Junctions[num102].Number.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
                         }
                     }
                     // Junction temperatures more than 50 from 75 only produce a warning.
@@ -447,15 +357,11 @@ namespace MELVANIA
                     {
                         if (OutputUnits == EngineeringUnits.Imperial)
                         {
-                            int num113 = Junctions[num102].Number;
-                            double num114 = this.ConvertUnits(ConversionType.Temperature, Junctions[num102].Temperature);
-                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'Temperature' (" + num114.ToString("0.00000000") + " DEG.F) FOR JUNCTION " + this.AlignRight(num113.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
+                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'Temperature' (" + this.ConvertUnits(ConversionType.Temperature, Junctions[num102].Temperature).ToString("0.00000000") + " DEG.F) FOR JUNCTION " + this.AlignRight(Junctions[num102].Number.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
                         }
                         else
                         {
-                            int num115 = Junctions[num102].Number;
-                            double num116 = this.ConvertUnits(ConversionType.Temperature, Junctions[num102].Temperature);
-                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'Temperature' (" + num116.ToString("0.00000000") + " DEG.C) FOR JUNCTION " + this.AlignRight(num115.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
+                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  AN UNLIKELY INPUT OF 'Temperature' (" + this.ConvertUnits(ConversionType.Temperature, Junctions[num102].Temperature).ToString("0.00000000") + " DEG.C) FOR JUNCTION " + this.AlignRight(Junctions[num102].Number.ToString("0"), 3) + " DETECTED.\r\n", isInitializing);
                         }
                     }
                 }
@@ -470,8 +376,7 @@ namespace MELVANIA
                     }
                     if (num125 >= NumOfAirways)
                     {
-                        int num126 = Fans[j].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  FAN " + num126.ToString("0") + " IS ISOLATED FROM THE NETWORK.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  FAN " + Fans[j].AirwayNo.ToString("0") + " IS ISOLATED FROM THE NETWORK.\r\n", isInitializing);
                     }
                     // A fan curve must have 1..40 points, the capacity of its data array. Any
                     // other count is an error.
@@ -492,8 +397,7 @@ namespace MELVANIA
                                 }
                                 if (Fans[j].Data[num127].AirFlowData < 0.0)
                                 {
-                                    int num128 = Fans[j].AirwayNo;
-                                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  NEGATIVE 'AirFlowData' INPUT DETECTED FOR FAN " + num128.ToString("0") + ".\r\n", isInitializing);
+                                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  NEGATIVE 'AirFlowData' INPUT DETECTED FOR FAN " + Fans[j].AirwayNo.ToString("0") + ".\r\n", isInitializing);
                                     return ValidationSuccessful;
                                 }
                                 num127++;
@@ -503,17 +407,13 @@ namespace MELVANIA
                             // always true. This makes a non-ascending curve an error.
                             if (flag2 == flag)
                             {
-                                int num129 = Fans[j].AirwayNo;
-                                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  FAN CURVE INPUT MUST BE IN THE ORDER FROM LOW-QF TO HIGH-QF. INVALID ORDER DETECTED FOR FAN  " + num129.ToString("0") + ".\r\n", isInitializing);
+                                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  FAN CURVE INPUT MUST BE IN THE ORDER FROM LOW-QF TO HIGH-QF. INVALID ORDER DETECTED FOR FAN  " + Fans[j].AirwayNo.ToString("0") + ".\r\n", isInitializing);
                                 return ValidationSuccessful;
                             }
                         }
                         continue;
                     }
-                    int num130 = 40;
-                    int num131 = Fans[j].DataCount;
-                    int num132 = Fans[j].AirwayNo;
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  FAN CURVE FOR FAN " + num132.ToString("0") + " CONTAINS " + num131.ToString("0") + " POINTS WHICH IS BEYOND THE CAPACITY OF THE DATA ARRAY (" + num130.ToString("0") + ").\r\n", isInitializing);
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  FAN CURVE FOR FAN " + Fans[j].AirwayNo.ToString("0") + " CONTAINS " + Fans[j].DataCount.ToString("0") + " POINTS WHICH IS BEYOND THE CAPACITY OF THE DATA ARRAY (" + 40.ToString("0") + ").\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
             }
@@ -524,8 +424,7 @@ namespace MELVANIA
                 // fan is defined.
                 if (Airways[num133].Type == 1)
                 {
-                    int num134 = NumOfFans;
-                    if (num134 > 0)
+                    if (NumOfFans > 0)
                     {
                         int num135 = 0;
                         while (num135 < NumOfFans && Airways[num133].Number != Fans[num135].AirwayNo)
@@ -540,15 +439,11 @@ namespace MELVANIA
                         {
                             if (OutputUnits == EngineeringUnits.Imperial)
                             {
-                                double num136 = Airways[num133].Resistance;
-                                int num137 = Airways[num133].Number;
-                                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  FIXED-PRESSURE FAN " + num137.ToString("0") + " HAS AN ILLEGAL NEGATIVE PRESSURE VALUE " + num136.ToString("0.000") + ".\r\n", isInitializing);
+                                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  FIXED-PRESSURE FAN " + Airways[num133].Number.ToString("0") + " HAS AN ILLEGAL NEGATIVE PRESSURE VALUE " + Airways[num133].Resistance.ToString("0.000") + ".\r\n", isInitializing);
                             }
                             else
                             {
-                                double num138 = this.ConvertUnits(ConversionType.Resistance, Airways[num133].Resistance);
-                                int num139 = Airways[num133].Number;
-                                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  FIXED-PRESSURE FAN " + num139.ToString("0") + " HAS AN ILLEGAL NEGATIVE PRESSURE VALUE " + num138.ToString("0.000") + ".\r\n", isInitializing);
+                                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  FIXED-PRESSURE FAN " + Airways[num133].Number.ToString("0") + " HAS AN ILLEGAL NEGATIVE PRESSURE VALUE " + this.ConvertUnits(ConversionType.Resistance, Airways[num133].Resistance).ToString("0.000") + ".\r\n", isInitializing);
                             }
                             return ValidationSuccessful;
                         }
@@ -557,15 +452,11 @@ namespace MELVANIA
                         {
                             if (OutputUnits == EngineeringUnits.Imperial)
                             {
-                                double num140 = Airways[num133].Resistance;
-                                int num141 = Airways[num133].Number;
-                                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE INPUT VALUE FOR FIXED-PRESSURE FAN " + num141.ToString("0") + " WAS\r\n UNLIKELY TOO LARGE. THE INPUT FAN PRESSURE WAS " + this.AlignRight(num140.ToString("0.000"), 9) + ".\r\n", isInitializing);
+                                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE INPUT VALUE FOR FIXED-PRESSURE FAN " + Airways[num133].Number.ToString("0") + " WAS\r\n UNLIKELY TOO LARGE. THE INPUT FAN PRESSURE WAS " + this.AlignRight(Airways[num133].Resistance.ToString("0.000"), 9) + ".\r\n", isInitializing);
                             }
                             else
                             {
-                                double num142 = this.ConvertUnits(ConversionType.Resistance, Airways[num133].Resistance);
-                                int num143 = Airways[num133].Number;
-                                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE INPUT VALUE FOR FIXED-PRESSURE FAN " + num143.ToString("0") + " WAS\r\n UNLIKELY TOO LARGE. THE INPUT FAN PRESSURE WAS " + this.AlignRight(num142.ToString("0.000"), 9) + ".\r\n", isInitializing);
+                                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE INPUT VALUE FOR FIXED-PRESSURE FAN " + Airways[num133].Number.ToString("0") + " WAS\r\n UNLIKELY TOO LARGE. THE INPUT FAN PRESSURE WAS " + this.AlignRight(this.ConvertUnits(ConversionType.Resistance, Airways[num133].Resistance).ToString("0.000"), 9) + ".\r\n", isInitializing);
                             }
                         }
                     }
@@ -606,8 +497,7 @@ namespace MELVANIA
                 // More than one source is allowed but produces a warning.
                 if (num144 > 1)
                 {
-                    int num145 = num144;
-                    CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  A MINE NETWORK CONTAINING MORE THAN ONE FIRE/HEAT/CONTAMINATION SOURCE MAY PRODUCE UNPREDICTABLE RESULTS.  " + num145.ToString("0") + " FIRE/HEAT/CONTAMINATION SOURCES HAVE BEEN SPECIFIED IN THIS MINE NETWORK.\r\n");
+                    CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  A MINE NETWORK CONTAINING MORE THAN ONE FIRE/HEAT/CONTAMINATION SOURCE MAY PRODUCE UNPREDICTABLE RESULTS.  " + num144.ToString("0") + " FIRE/HEAT/CONTAMINATION SOURCES HAVE BEEN SPECIFIED IN THIS MINE NETWORK.\r\n");
                 }
                 for (int n = 0; n < NumOfFires; n++)
                 {
@@ -618,8 +508,7 @@ namespace MELVANIA
                     }
                     if (num146 >= NumOfAirways)
                     {
-                        int num147 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  HEAT SOURCE " + num147.ToString("0") + " DOES NOT MATCH ANY AIRWAY IN THE NETWORK.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + " DOES NOT MATCH ANY AIRWAY IN THE NETWORK.\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     int num148 = 0;
@@ -631,65 +520,48 @@ namespace MELVANIA
                     }
                     if (num148 >= Junctions.Count)
                     {
-                        int num149 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE STARTING JUNCTION NUMBER OF HEAT SOURCE " + num149.ToString("0") + " COULD NOT BE FOUND.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  THE STARTING JUNCTION NUMBER OF HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + " COULD NOT BE FOUND.\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].ContamFlowRate < 0.0)
                     {
-                        double num150 = this.ConvertUnits(ConversionType.Airflow, Fires[n].ContamFlowRate);
-                        int num151 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'ContamFlowRate' FOR HEAT SOURCE " + num151.ToString("0") + ".    CURRENT INPUT = " + num150.ToString("0.00000000") + " FT\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'ContamFlowRate' FOR HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Airflow, Fires[n].ContamFlowRate).ToString("0.00000000") + " FT\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].ContamConcentration < 0.0)
                     {
-                        double num152 = this.ConvertUnits(ConversionType.Concentration, Fires[n].ContamConcentration);
-                        int num153 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'ContamConcentration' FOR HEAT SOURCE " + num153.ToString("0") + ".    CURRENT INPUT = " + num152.ToString("0.00000000") + " %\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'ContamConcentration' FOR HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Concentration, Fires[n].ContamConcentration).ToString("0.00000000") + " %\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].ContamConcentration > 100.0)
                     {
-                        double num154 = this.ConvertUnits(ConversionType.Concentration, Fires[n].ContamConcentration);
-                        int num155 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'ContamConcentration' HIGHER THAN 100% FOR HEAT SOURCE " + num155.ToString("0") + ".    CURRENT INPUT = " + num154.ToString("0.00000000") + " %\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'ContamConcentration' HIGHER THAN 100% FOR HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Concentration, Fires[n].ContamConcentration).ToString("0.00000000") + " %\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].O2ConcLeavingFire < 0.0)
                     {
-                        double num156 = this.ConvertUnits(ConversionType.Concentration, Fires[n].O2ConcLeavingFire);
-                        int num157 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'O2ConcLeavingFire' FOR HEAT SOURCE " + num157.ToString("0") + ".    CURRENT INPUT = " + num156.ToString("0.00000000") + " FT\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'O2ConcLeavingFire' FOR HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Concentration, Fires[n].O2ConcLeavingFire).ToString("0.00000000") + " FT\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].ContamPerCuFtO2 < 0.0)
                     {
-                        double num158 = this.ConvertUnits(ConversionType.ContamPerCuFtO2, Fires[n].ContamPerCuFtO2);
-                        int num159 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'ContamPerCuFtO2' FOR HEAT SOURCE " + num159.ToString("0") + ".    CURRENT INPUT = " + num158.ToString("0.00000000") + " FT\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'ContamPerCuFtO2' FOR HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.ContamPerCuFtO2, Fires[n].ContamPerCuFtO2).ToString("0.00000000") + " FT\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].HeatPerCuFtO2 < 0.0)
                     {
-                        double num160 = this.ConvertUnits(ConversionType.HeatPerCuFtO2, Fires[n].HeatPerCuFtO2);
-                        int num160_2 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'HeatPerCuFtO2' FOR HEAT SOURCE " + num160_2.ToString("0") + ".    CURRENT INPUT = " + num160.ToString("0.00000000") + " FT\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'HeatPerCuFtO2' FOR HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.HeatPerCuFtO2, Fires[n].HeatPerCuFtO2).ToString("0.00000000") + " FT\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     // TransitionTime must be at least 1.0E-5 minutes. Zero is an error.
                     if (Fires[n].TransitionTime < 9.9999999999999995E-06)
                     {
-                        double num161 = Fires[n].TransitionTime;
-                        int num162 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'TransitionTime' LESS THAN 1.0E-5 MINS FOR HEAT SOURCE " + num162.ToString("0") + ".    CURRENT INPUT = " + num161.ToString("0.00000000") + " MINS\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'TransitionTime' LESS THAN 1.0E-5 MINS FOR HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + ".    CURRENT INPUT = " + Fires[n].TransitionTime.ToString("0.00000000") + " MINS\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (Fires[n].StandardAirFlow < 0.0)
                     {
-                        double num163 = this.ConvertUnits(ConversionType.Airflow, Fires[n].StandardAirFlow);
-                        int num164 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'StandardAirFlow' FOR HEAT SOURCE " + num164.ToString("0") + ".    CURRENT INPUT = " + num163.ToString("0.00000000") + " FT\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'StandardAirFlow' FOR HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Airflow, Fires[n].StandardAirFlow).ToString("0.00000000") + " FT\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     // The temperature estimate is made only for standard airflow above 10. For 10
@@ -699,13 +571,10 @@ namespace MELVANIA
                         // Solves a quadratic for the temperature leaving the fire: (T + 9900)^2
                         // plus a heat term. A sum below 94,000,000 (about 9695.6 squared) means
                         // the root would lie below about -204, so it is rejected as abnormal.
-                        double num165 = Fires[n].HeatInput * 2.0;
-                        double num166 = num165 / (Fires[n].StandardAirFlow * ReferenceDensity * 2.4E-05);
-                        double num167 = Module1.Power(ReferenceTemperature + 9900.0, 2) + num166;
+                        double num167 = Module1.Power(ReferenceTemperature + 9900.0, 2) + Fires[n].HeatInput * 2.0 / (Fires[n].StandardAirFlow * ReferenceDensity * 2.4E-05);
                         if (num167 < 94000000.0)
                         {
-                            int num168 = Fires[n].AirwayNo;
-                            CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ABNORMAL TEMPERATURE WAS RESULTED IN AIRWAY " + num168.ToString("0") + ".  ADJUST 'HeatInput' AND/OR 'StandardAirFlow'.\r\n", isInitializing);
+                            CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ABNORMAL TEMPERATURE WAS RESULTED IN AIRWAY " + Fires[n].AirwayNo.ToString("0") + ".  ADJUST 'HeatInput' AND/OR 'StandardAirFlow'.\r\n", isInitializing);
                             return ValidationSuccessful;
                         }
                         // Estimated exit temperature. Outside -70..3000 it produces a warning, but
@@ -714,22 +583,18 @@ namespace MELVANIA
                         double num169 = System.Math.Sqrt(num167) - 9900.0;
                         if (Fires[n].O2ConcLeavingFire <= 0.1 && Fires[n].ContamPerCuFtO2 <= 0.001 && Fires[n].HeatPerCuFtO2 < 1.0 && (num169 < -70.0 || num169 > 3000.0))
                         {
-                            int num170 = Fires[n].AirwayNo;
-                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  ABNORMAL TEMPERATURE MAY RESULT IN AIRWAY " + num170.ToString("0") + ".  ADJUST 'HeatInput' AND/OR 'StandardAirFlow'.\r\n", isInitializing);
+                            CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  ABNORMAL TEMPERATURE MAY RESULT IN AIRWAY " + Fires[n].AirwayNo.ToString("0") + ".  ADJUST 'HeatInput' AND/OR 'StandardAirFlow'.\r\n", isInitializing);
                         }
                     }
                     if (Fires[n].HeatPerCuFtO2 >= 500.0)
                     {
-                        double num171 = this.ConvertUnits(ConversionType.HeatPerCuFtO2, Fires[n].HeatPerCuFtO2);
-                        int num172 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'HeatPerCuFtO2' FOR HEAT SOURCE " + num172.ToString("0") + " IS UNLIKELY HIGH,  ANOMALOUS CONSEQUENCE MAY RESULT.    CURRENT INPUT = " + num171.ToString("0.00000000") + "\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'HeatPerCuFtO2' FOR HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + " IS UNLIKELY HIGH,  ANOMALOUS CONSEQUENCE MAY RESULT.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.HeatPerCuFtO2, Fires[n].HeatPerCuFtO2).ToString("0.00000000") + "\r\n", isInitializing);
                     }
                     // Negative heat input marks a cooling station, so the oxygen-driven terms are
                     // zeroed and only the fixed capacity acts.
                     if (Fires[n].HeatInput < 0.0)
                     {
-                        int num173 = Fires[n].AirwayNo;
-                        CLogger.LogMsg(LogSeverityLevel.INFO, "\r\n * ATTENTION *  AIRWAY " + num173.ToString("0") + " IS DECLARED AS A FIXED-CAPACITY COOLING STATION.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.INFO, "\r\n * ATTENTION *  AIRWAY " + Fires[n].AirwayNo.ToString("0") + " IS DECLARED AS A FIXED-CAPACITY COOLING STATION.\r\n", isInitializing);
                         Fires[n].O2ConcLeavingFire = 0.0;
                         Fires[n].ContamPerCuFtO2 = 0.0;
                         Fires[n].HeatPerCuFtO2 = 0.0;
@@ -753,37 +618,32 @@ namespace MELVANIA
             // Start temperatures outside -40..120 are accepted with a warning.
             if (startJunctionTemperature < -40.0 || startJunctionTemperature > 120.0)
             {
-                double num175 = this.ConvertUnits(ConversionType.Temperature, startJunctionTemperature);
-                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  CHECK UNLIKELY VALUE OF AIR TEMP. AT STARTING JUNCTION.\r\n THE CURRENT INPUT VALUE WAS" + this.AlignRight(num175.ToString(".00"), 9) + " (F).\r\n");
+                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  CHECK UNLIKELY VALUE OF AIR TEMP. AT STARTING JUNCTION.\r\n THE CURRENT INPUT VALUE WAS" + this.AlignRight(this.ConvertUnits(ConversionType.Temperature, startJunctionTemperature).ToString(".00"), 9) + " (F).\r\n");
             }
             double timeEquillibrium = TimeEquillibrium;
             // Zero or negative equilibrium time is an error.
             if (timeEquillibrium <= 0.0)
             {
-                double num176 = timeEquillibrium;
-                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL ZERO OR NEGATIVE INPUT VALUE OF 'TimeEquillibrium' " + num176.ToString("0.0") + " (HOURS) DETECTED.");
+                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL ZERO OR NEGATIVE INPUT VALUE OF 'TimeEquillibrium' " + timeEquillibrium.ToString("0.0") + " (HOURS) DETECTED.");
                 return ValidationSuccessful;
             }
             double fumeCriteria = FumeCriteria;
             // The three convergence criteria must each lie within 0.0001..1.0.
             if (fumeCriteria < 0.0001 || fumeCriteria > 1.0)
             {
-                double num177 = this.ConvertUnits(ConversionType.Concentration, fumeCriteria);
-                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'FumeCriteria'.    CURRENT INPUT = " + num177.ToString("0.00000000") + " %\r\n", isInitializing);
+                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'FumeCriteria'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Concentration, fumeCriteria).ToString("0.00000000") + " %\r\n", isInitializing);
                 return ValidationSuccessful;
             }
             double cH4Criteria = CH4Criteria;
             if (cH4Criteria < 0.0001 || cH4Criteria > 1.0)
             {
-                double num178 = this.ConvertUnits(ConversionType.Concentration, cH4Criteria);
-                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'CH4Criteria'.    CURRENT INPUT = " + num178.ToString("0.00000000") + " %\r\n", isInitializing);
+                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'CH4Criteria'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Concentration, cH4Criteria).ToString("0.00000000") + " %\r\n", isInitializing);
                 return ValidationSuccessful;
             }
             double temperatureCriteria = TemperatureCriteria;
             if (temperatureCriteria < 0.0001 || temperatureCriteria > 1.0)
             {
-                double num179 = this.ConvertUnits(ConversionType.Temperature, temperatureCriteria);
-                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'TemperatureCriteria'.    CURRENT INPUT = " + num179.ToString("0.00000000") + " DEG.F\r\n", isInitializing);
+                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'TemperatureCriteria'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Temperature, temperatureCriteria).ToString("0.00000000") + " DEG.F\r\n", isInitializing);
                 return ValidationSuccessful;
             }
             // The pressure-drop bounds are 1e-10..0.5 in imperial units. For metric input they are
@@ -800,35 +660,30 @@ namespace MELVANIA
             {
                 if (OutputUnits == InputUnits)
                 {
-                    double num182 = pressureDropWarningLimit;
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'PressureDropWarningLimit'.    CURRENT INPUT = " + num182.ToString("0.00000000") + "\r\n", isInitializing);
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'PressureDropWarningLimit'.    CURRENT INPUT = " + pressureDropWarningLimit.ToString("0.00000000") + "\r\n", isInitializing);
                 }
                 else
                 {
-                    double num183 = this.ConvertUnits(ConversionType.Pressure, pressureDropWarningLimit);
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'PressureDropWarningLimit'.    CURRENT INPUT = " + num183.ToString("0.00000000") + "\r\n", isInitializing);
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'PressureDropWarningLimit'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Pressure, pressureDropWarningLimit).ToString("0.00000000") + "\r\n", isInitializing);
                 }
                 return ValidationSuccessful;
             }
             double fumeWarningLimit = FumeWarningLimit;
             if (fumeWarningLimit < 1E-10 || fumeWarningLimit > 1.0)
             {
-                double num184 = this.ConvertUnits(ConversionType.Concentration, fumeWarningLimit);
-                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'FumeWarningLimit'.    CURRENT INPUT = " + num184.ToString("0.00000000") + " %\r\n", isInitializing);
+                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'FumeWarningLimit'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Concentration, fumeWarningLimit).ToString("0.00000000") + " %\r\n", isInitializing);
                 return ValidationSuccessful;
             }
             double cH4WarningLimit = CH4WarningLimit;
             if (cH4WarningLimit < 1E-10 || cH4WarningLimit > 10.0)
             {
-                double num185 = this.ConvertUnits(ConversionType.Concentration, cH4WarningLimit);
-                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'CH4WarningLimit'.    CURRENT INPUT = " + num185.ToString("0.00000000") + " %\r\n", isInitializing);
+                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'CH4WarningLimit'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Concentration, cH4WarningLimit).ToString("0.00000000") + " %\r\n", isInitializing);
                 return ValidationSuccessful;
             }
             double temperatureLimit = TemperatureLimit;
             if (temperatureLimit < 1E-10 || temperatureLimit > 1000.0)
             {
-                double num186 = this.ConvertUnits(ConversionType.Temperature, temperatureLimit);
-                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'TemperatureLimit'.    CURRENT INPUT = " + num186.ToString("0.00000000") + " DEG.F\r\n", isInitializing);
+                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'TemperatureLimit'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Temperature, temperatureLimit).ToString("0.00000000") + " DEG.F\r\n", isInitializing);
                 return ValidationSuccessful;
             }
             // Averages are either validated against fixed ranges or, when absent, set to imperial
@@ -838,43 +693,37 @@ namespace MELVANIA
                 double averageDiffusivity = AverageDiffusivity;
                 if (averageDiffusivity < 1E-05 || averageDiffusivity > 10.0)
                 {
-                    double num187 = this.ConvertUnits(ConversionType.ThermalDiffusivity, averageDiffusivity);
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageDiffusivity'.    CURRENT INPUT = " + num187.ToString("0.00000000") + " FT2/HR\r\n", isInitializing);
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageDiffusivity'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.ThermalDiffusivity, averageDiffusivity).ToString("0.00000000") + " FT2/HR\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 double averageConductivity = AverageConductivity;
                 if (averageConductivity < 1E-05 || averageConductivity > 50.0)
                 {
-                    double num188 = this.ConvertUnits(ConversionType.ThermalConductivity, averageConductivity);
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageConductivity'.    CURRENT INPUT = " + num188.ToString("0.00000000") + " BTU/HR*FT*F\r\n", isInitializing);
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageConductivity'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.ThermalConductivity, averageConductivity).ToString("0.00000000") + " BTU/HR*FT*F\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 double averageFrictionFactor = AverageFrictionFactor;
                 if (averageFrictionFactor < 10.0 || averageFrictionFactor > 1000.0)
                 {
-                    double num189 = this.ConvertUnits(ConversionType.FrictionFactor, averageFrictionFactor);
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageFrictionFactor'.    CURRENT INPUT = " + num189.ToString("0.00000000") + " LBM*MIN2/FT4\r\n", isInitializing);
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageFrictionFactor'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.FrictionFactor, averageFrictionFactor).ToString("0.00000000") + " LBM*MIN2/FT4\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 double averageLength = AverageLength;
                 if (averageLength < 10.0 || averageLength > 3000.0)
                 {
-                    double num190 = this.ConvertUnits(ConversionType.Length, averageLength);
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageLength'.    CURRENT INPUT = " + num190.ToString("0.00000000") + " FT\r\n", isInitializing);
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageLength'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Length, averageLength).ToString("0.00000000") + " FT\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 double averageCrossSection = AverageCrossSection;
                 if (averageCrossSection < 0.10000000000000001 || averageCrossSection > 500.0)
                 {
-                    double num192 = this.ConvertUnits(ConversionType.Area, averageCrossSection);
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageCrossSection'.    CURRENT INPUT = " + num192.ToString("0.00000000") + " FT2\r\n", isInitializing);
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageCrossSection'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Area, averageCrossSection).ToString("0.00000000") + " FT2\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 double averagePerimiter = AveragePerimiter;
                 if (averagePerimiter < 0.10000000000000001 || averagePerimiter > 100.0)
                 {
-                    double num194 = this.ConvertUnits(ConversionType.Length, averagePerimiter);
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AveragePerimiter'.    CURRENT INPUT = " + num194.ToString("0.00000000") + " FT\r\n", isInitializing);
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AveragePerimiter'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Length, averagePerimiter).ToString("0.00000000") + " FT\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
             }
@@ -893,8 +742,7 @@ namespace MELVANIA
                 // rejected.
                 if (Airways[num196].StartJunction == Airways[num196].EndJunction)
                 {
-                    int num197 = Airways[num196].Number;
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  AIRWAY " + num197.ToString("0") + " IS ISOLATED FROM THE NETWORK.\r\n", isInitializing);
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  AIRWAY " + Airways[num196].Number.ToString("0") + " IS ISOLATED FROM THE NETWORK.\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 int num198 = 0;
@@ -916,28 +764,22 @@ namespace MELVANIA
                     }
                     if (num198 == 0)
                     {
-                        int num201 = Airways[num196].StartJunction;
-                        int num202 = Airways[num196].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  AIRWAY " + num202.ToString("0") + " IS ISOLATED FROM THE NETWORK " + " FOR THE UNSPECIFIED END " + num201.ToString("0") + " IN JUNCTION LIST.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  AIRWAY " + Airways[num196].Number.ToString("0") + " IS ISOLATED FROM THE NETWORK " + " FOR THE UNSPECIFIED END " + Airways[num196].StartJunction.ToString("0") + " IN JUNCTION LIST.\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (num198 >= 2)
                     {
-                        int num203 = Airways[num196].StartJunction;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  DUPLICATED JUNCTION NUMBER " + num203.ToString("0") + " IN JUNCTION LIST.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  DUPLICATED JUNCTION NUMBER " + Airways[num196].StartJunction.ToString("0") + " IN JUNCTION LIST.\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (num199 == 0)
                     {
-                        int num204 = Airways[num196].EndJunction;
-                        int num205 = Airways[num196].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  AIRWAY " + num205.ToString("0") + " IS ISOLATED FROM THE NETWORK " + " FOR THE UNSPECIFIED END " + num204.ToString("0") + " IN JUNCTION LIST.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  AIRWAY " + Airways[num196].Number.ToString("0") + " IS ISOLATED FROM THE NETWORK " + " FOR THE UNSPECIFIED END " + Airways[num196].EndJunction.ToString("0") + " IN JUNCTION LIST.\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                     if (num199 >= 2)
                     {
-                        int num206 = Airways[num196].EndJunction;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  DUPLICATED JUNCTION NUMBER " + num206.ToString("0") + " IN JUNCTION LIST.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  DUPLICATED JUNCTION NUMBER " + Airways[num196].EndJunction.ToString("0") + " IN JUNCTION LIST.\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                 }
@@ -971,14 +813,12 @@ namespace MELVANIA
                     {
                         case 0:
                             {
-                                int num210 = Junctions[num207].Number;
-                                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  JUNCTION " + num210.ToString("0") + " IS ISOLATED FROM THE NETWORK.\r\n", isInitializing);
+                                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  JUNCTION " + Junctions[num207].Number.ToString("0") + " IS ISOLATED FROM THE NETWORK.\r\n", isInitializing);
                                 return ValidationSuccessful;
                             }
                         case 1:
                             {
-                                int num211 = Junctions[num207].Number;
-                                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  JUNCTION " + num211.ToString("0") + " IS A DEADEND.\r\n", isInitializing);
+                                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  JUNCTION " + Junctions[num207].Number.ToString("0") + " IS A DEADEND.\r\n", isInitializing);
                                 return ValidationSuccessful;
                             }
                     }
@@ -990,17 +830,14 @@ namespace MELVANIA
                 int num213 = 0;
                 for (int num214 = num212 + 1; num214 < NumOfAirways; num214++)
                 {
-                    int num215 = Airways[num212].Number;
-                    int num216 = Airways[num214].Number;
-                    if (num215 == num216)
+                    if (Airways[num212].Number == Airways[num214].Number)
                     {
                         num213++;
                     }
                 }
                 if (num213 > 0)
                 {
-                    int num217 = Airways[num212].Number;
-                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  DUPLICATED AIRWAY ID NUMBER " + num217.ToString("0") + " IN THE AIRWAY SPECIFICATIONS.\r\n", isInitializing);
+                    CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  DUPLICATED AIRWAY ID NUMBER " + Airways[num212].Number.ToString("0") + " IN THE AIRWAY SPECIFICATIONS.\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
             }
@@ -1013,17 +850,14 @@ namespace MELVANIA
                     int num219 = 0;
                     for (int num220 = num218 + 1; num220 < Junctions.Count; num220++)
                     {
-                        int num221 = Junctions[num218].Number;
-                        int num222 = Junctions[num220].Number;
-                        if (num221 == num222)
+                        if (Junctions[num218].Number == Junctions[num220].Number)
                         {
                             num219++;
                         }
                     }
                     if (num219 >= 1)
                     {
-                        int num223 = Junctions[num218].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  DUPLICATED JUNCTION ID NUMBER " + num223.ToString("0") + " IN THE JUNCTION SPECIFICATIONS.\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  DUPLICATED JUNCTION ID NUMBER " + Junctions[num218].Number.ToString("0") + " IN THE JUNCTION SPECIFICATIONS.\r\n", isInitializing);
                         return ValidationSuccessful;
                     }
                 }
