@@ -32,7 +32,7 @@ namespace MELVANIA
                 ReferenceTemperature = 75.0;
             }
             // Any interval below 1.0E-5, including zero and negative values, falls back to 1.0.
-            if (TimeIntervalForVerboseReport < 9.9999999999999995E-06)
+            if (TimeIntervalForVerboseReport < 1.0E-05)
             {
                 TimeIntervalForVerboseReport = 1.0;
             }
@@ -67,7 +67,7 @@ namespace MELVANIA
             // Density from the ideal gas law in imperial units, using the Rankine temperature (T +
             // 460) and a gas constant of 53.35. For example, at 75 degrees F: 2112.6 / (535 *
             // 53.35) gives about 0.0740.
-            double num2 = 2112.6 / ((ReferenceTemperature2 + 460.0) * 53.350000000000001);
+            double num2 = 2112.6 / ((ReferenceTemperature2 + 460.0) * 53.35);
             double referenceDensity = ReferenceDensity;
             // A density below 0.001 counts as not given and is replaced by the computed value. Any
             // other input is checked against the computed value.
@@ -309,7 +309,7 @@ namespace MELVANIA
                     // R = K * L * P / (5.2 * A^3), scaled by density / 0.075. For example, K=100,
                     // L=500, P=40, A=100 at density 0.075 gives 2,000,000 / 5,200,000, which is
                     // about 0.385.
-                    Airways[i].Resistance = Airways[i].FrictionFactor * Airways[i].Length * Airways[i].Perimeter / (System.Math.Pow(Airways[i].CrossSectionalArea, 3.0) * 5.2000000000000002) * ReferenceDensity / 0.075;
+                    Airways[i].Resistance = Airways[i].FrictionFactor * Airways[i].Length * Airways[i].Perimeter / (System.Math.Pow(Airways[i].CrossSectionalArea, 3.0) * 5.2) * ReferenceDensity / 0.075;
                 }
                 // Stores the final resistance, given or computed, as the standard resistance. This runs
                 // for every airway that reaches this point, whatever its type.
@@ -554,7 +554,7 @@ namespace MELVANIA
                         return ValidationSuccessful;
                     }
                     // TransitionTime must be at least 1.0E-5 minutes. Zero is an error.
-                    if (Fires[n].TransitionTime < 9.9999999999999995E-06)
+                    if (Fires[n].TransitionTime < 1.0E-05)
                     {
                         CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'TransitionTime' LESS THAN 1.0E-5 MINS FOR HEAT SOURCE " + Fires[n].AirwayNo.ToString("0") + ".    CURRENT INPUT = " + Fires[n].TransitionTime.ToString("0.00000000") + " MINS\r\n", isInitializing);
                         return ValidationSuccessful;
@@ -715,13 +715,13 @@ namespace MELVANIA
                     return ValidationSuccessful;
                 }
                 double averageCrossSection = AverageCrossSection;
-                if (averageCrossSection < 0.10000000000000001 || averageCrossSection > 500.0)
+                if (averageCrossSection < 0.1 || averageCrossSection > 500.0)
                 {
                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AverageCrossSection'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Area, averageCrossSection).ToString("0.00000000") + " FT2\r\n", isInitializing);
                     return ValidationSuccessful;
                 }
                 double averagePerimiter = AveragePerimiter;
-                if (averagePerimiter < 0.10000000000000001 || averagePerimiter > 100.0)
+                if (averagePerimiter < 0.1 || averagePerimiter > 100.0)
                 {
                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL INPUT DETECTED FOR 'AveragePerimiter'.    CURRENT INPUT = " + this.ConvertUnits(ConversionType.Length, averagePerimiter).ToString("0.00000000") + " FT\r\n", isInitializing);
                     return ValidationSuccessful;
@@ -729,7 +729,7 @@ namespace MELVANIA
             }
             else
             {
-                AverageDiffusivity = 0.10000000000000001;
+                AverageDiffusivity = 0.1;
                 AverageConductivity = 3.0;
                 AverageFrictionFactor = 100.0;
                 AverageLength = 500.0;
