@@ -18,9 +18,6 @@ namespace MELVANIA
         /// </summary>
         private bool ValidateConfiguration()
         {
-            // Acts as the constant true. Later code tests "flag2 == flag" and "flag3 != flag", so
-            // changing this value turns those tests upside down.
-            bool flag = true;
             // Cleared before any check so that every early return reports failure, even when an
             // earlier run had succeeded.
             ValidationSuccessful = false;
@@ -42,17 +39,13 @@ namespace MELVANIA
             {
                 TimeIncrement = 15.0;
             }
-            double num = TimeIncrement;
-            if (TimeIntervalForReport < num)
+            if (TimeIntervalForReport < TimeIncrement)
             {
                 // The fallback is the step divided by 60, which can still be smaller than the
                 // step. For example, with a step of 15 the report interval becomes 0.25.
-                TimeIntervalForReport = num / 60.0;
+                TimeIntervalForReport = TimeIncrement / 60.0;
             }
-            // The rest of the method reads this copy, which already holds the adjusted reference
-            // temperature.
-            double ReferenceTemperature2 = ReferenceTemperature;
-            if (ReferenceTemperature2 > 110.0)
+            if (ReferenceTemperature > 110.0)
             {
                 if (OutputUnits == EngineeringUnits.Imperial)
                 {
@@ -67,20 +60,20 @@ namespace MELVANIA
             // Density from the ideal gas law in imperial units, using the Rankine temperature (T +
             // 460) and a gas constant of 53.35. For example, at 75 degrees F: 2112.6 / (535 *
             // 53.35) gives about 0.0740.
-            double num2 = 2112.6 / ((ReferenceTemperature2 + 460.0) * 53.35);
+            double computedDensity = 2112.6 / ((ReferenceTemperature + 460.0) * 53.35);
             double referenceDensity = ReferenceDensity;
             // A density below 0.001 counts as not given and is replaced by the computed value. Any
             // other input is checked against the computed value.
             if (referenceDensity < 0.001)
             {
-                ReferenceDensity = num2;
+                ReferenceDensity = computedDensity;
             }
             else
             {
                 // Relative gap between the input and computed density. Above 0.7 is an error and
                 // above 0.5 is a warning. For example, an input of 0.13 against a computed 0.074
                 // gives about 0.76, which is an error.
-                double num3 = System.Math.Abs((referenceDensity - num2) / num2);
+                double num3 = System.Math.Abs((referenceDensity - computedDensity) / computedDensity);
                 if (num3 > 0.7)
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
@@ -109,23 +102,20 @@ namespace MELVANIA
             }
             // Both iteration limits must lie in 5..80. Values outside that range are reset to 10
             // with a warning instead of failing the run.
-            int num8 = MaxTemperatureIterations;
-            if (num8 < 5 || num8 > 80)
+            if (MaxTemperatureIterations < 5 || MaxTemperatureIterations > 80)
             {
-                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'MaxTemperatureIterations' MUST HAVE A VALUE OF 5 TO 80.    CURRENT INPUT = " + num8.ToString("0") + "\r\n DEFAULTING TO 10\r\n");
+                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'MaxTemperatureIterations' MUST HAVE A VALUE OF 5 TO 80.    CURRENT INPUT = " + MaxTemperatureIterations.ToString("0") + "\r\n DEFAULTING TO 10\r\n");
                 MaxTemperatureIterations = 10;
             }
-            int num10 = MaxDynamicIterations;
-            if (num10 < 5 || num10 > 80)
+            if (MaxDynamicIterations < 5 || MaxDynamicIterations > 80)
             {
-                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'MaxDynamicIterations' MUST HAVE A VALUE OF 5 TO 80.    CURRENT INPUT = " + num10.ToString("0") + "\r\n DEFAULTING TO 10\r\n");
+                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  'MaxDynamicIterations' MUST HAVE A VALUE OF 5 TO 80.    CURRENT INPUT = " + MaxDynamicIterations.ToString("0") + "\r\n DEFAULTING TO 10\r\n");
                 MaxDynamicIterations = 10;
             }
-            int num12 = OutputDetail;
             // OutputDetail accepts only -2, -1, 0 or 1. Any other value is a hard error.
-            if (num12 != 1 && num12 != 0 && num12 != -1 && num12 != -2)
+            if (OutputDetail != 1 && OutputDetail != 0 && OutputDetail != -1 && OutputDetail != -2)
             {
-                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'OutputDetail' MUST HAVE A VALUE OF '1', '0', '-1' or '-2'.    CURRENT INPUT = " + num12.ToString("0") + "\r\n");
+                CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  'OutputDetail' MUST HAVE A VALUE OF '1', '0', '-1' or '-2'.    CURRENT INPUT = " + OutputDetail.ToString("0") + "\r\n");
                 return ValidationSuccessful;
             }
             // Omitting junctions forces network-only mode. Several later checks also skip the
@@ -180,13 +170,11 @@ namespace MELVANIA
                 {
                     if (OutputUnits == EngineeringUnits.Imperial)
                     {
-                        int num31 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + num31.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.FrictionFactor, Airways[i].FrictionFactor, OutputUnits).ToString("0.00000000") + " LBM*MIN2/FT4\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + Airways[i].Number.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.FrictionFactor, Airways[i].FrictionFactor, OutputUnits).ToString("0.00000000") + " LBM*MIN2/FT4\r\n", isInitializing);
                     }
                     else
                     {
-                        int num31 = Airways[i].Number;
-                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + num31.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.FrictionFactor, Airways[i].FrictionFactor, OutputUnits).ToString("0.00000000") + " KG/M3\r\n", isInitializing);
+                        CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  ILLEGAL NEGATIVE INPUT DETECTED FOR 'FrictionFactor' FOR AIRWAY " + Airways[i].Number.ToString("0") + ".    CURRENT INPUT = " + this.ConvertUnits(ConversionType.FrictionFactor, Airways[i].FrictionFactor, OutputUnits).ToString("0.00000000") + " KG/M3\r\n", isInitializing);
                     }
                     return ValidationSuccessful;
                 }
@@ -382,30 +370,30 @@ namespace MELVANIA
                     // other count is an error.
                     if (Fans[j].DataCount >= 1 && Fans[j].DataCount <= 40)
                     {
-                        bool flag2 = false;
-                        int num127 = 0;
+                        bool outOfOrder = false;
+                        int point = 0;
                         // Checks each adjacent pair of points: flows must rise strictly, and
                         // negative flow is an error. The last point is never tested for sign. With
                         // a single point, no pair is checked.
-                        if (num127 < Fans[j].DataCount - 1)
+                        if (point < Fans[j].DataCount - 1)
                         {
                             do
                             {
-                                if (Fans[j].Data[num127].AirFlowData >= Fans[j].Data[num127 + 1].AirFlowData)
+                                if (Fans[j].Data[point].AirFlowData >= Fans[j].Data[point + 1].AirFlowData)
                                 {
-                                    flag2 = true;
+                                    outOfOrder = true;
                                 }
-                                if (Fans[j].Data[num127].AirFlowData < 0.0)
+                                if (Fans[j].Data[point].AirFlowData < 0.0)
                                 {
                                     CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  NEGATIVE 'AirFlowData' INPUT DETECTED FOR FAN " + Fans[j].AirwayNo.ToString("0") + ".\r\n", isInitializing);
                                     return ValidationSuccessful;
                                 }
-                                num127++;
+                                point++;
                             }
-                            while (num127 < Fans[j].DataCount - 1);
-                            // flag2 is set when any pair is out of order or equal, and flag is
-                            // always true. This makes a non-ascending curve an error.
-                            if (flag2 == flag)
+                            while (point < Fans[j].DataCount - 1);
+                            // outOfOrder is set when any pair is out of order or equal. This makes
+                            // a non-ascending curve an error.
+                            if (outOfOrder)
                             {
                                 CLogger.LogMsg(LogSeverityLevel.ERROR_MF, "\r\n * ERROR *  FAN CURVE INPUT MUST BE IN THE ORDER FROM LOW-QF TO HIGH-QF. INVALID ORDER DETECTED FOR FAN  " + Fans[j].AirwayNo.ToString("0") + ".\r\n", isInitializing);
                                 return ValidationSuccessful;
@@ -462,9 +450,9 @@ namespace MELVANIA
                     }
                 }
             }
-            // flag3 becomes true once any fan's airway number matches a type-1 airway. The pairs
-            // are scanned exhaustively, but a later mismatch never clears the flag.
-            bool flag3 = false;
+            // fanOnFanAirway becomes true once any fan's airway number matches a type-1 airway. The
+            // pairs are scanned exhaustively, but a later mismatch never clears the flag.
+            bool fanOnFanAirway = false;
             for (int k = 0; k < NumOfFans; k++)
             {
                 for (int l = 0; l < NumOfAirways; l++)
@@ -473,21 +461,15 @@ namespace MELVANIA
                     {
                         continue;
                     }
-                    bool flag4;
-                    if (Airways[l].Number != Fans[k].AirwayNo)
+                    if (Airways[l].Number == Fans[k].AirwayNo)
                     {
-                        flag4 = flag3;
+                        fanOnFanAirway = true;
                     }
-                    else
-                    {
-                        flag4 = true;
-                    }
-                    flag3 = flag4;
                 }
             }
             // True only when no fan curve lands on a fan airway. This happens, for example, with
             // zero fans, and is just a warning.
-            if (flag3 != flag)
+            if (!fanOnFanAirway)
             {
                 CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n* WARNING * NO FAN IN THE NETWORK.\r\n", isInitializing);
             }
