@@ -372,7 +372,7 @@ namespace MELVANIA
 			}
 		}
 
-		private void CalculateFanPressureAtFlow(int fanIndex, double flowRate, ref double tPs, double tr, bool bArmflang)
+		private void CalculateFanPressureAtFlow(int fanIndex, double flowRate, ref double pressure, double temperature, bool bArmflang)
 		{
 			// The slope is set to 1E-07 on every call, replacing any earlier value for this fan.
 			Fans[fanIndex].PressureSlope = 1E-07;
@@ -408,13 +408,13 @@ namespace MELVANIA
 			{
 				fanPressure = Fans[fanIndex].FanRegression.Evaluate(flowRate);
 			}
-			tPs = fanPressure;
+			pressure = fanPressure;
 			if (!bArmflang)
 			{
 				// Density correction using Rankine temperatures (°F + 460). For example, with
-				// ReferenceTemperature 70, tr 100 and pressure 5.0, the result is 530*5.0/560 ≈
+				// ReferenceTemperature 70, temperature 100 and pressure 5.0, the result is 530*5.0/560 ≈
 				// 4.73. This is skipped when bArmflang is set.
-				tPs = (ReferenceTemperature + 460.0) * fanPressure / (tr + 460.0);
+				pressure = (ReferenceTemperature + 460.0) * fanPressure / (temperature + 460.0);
 			}
 			int armFlag;
 			if (bArmflang)
@@ -427,17 +427,17 @@ namespace MELVANIA
 			}
 			// The -5 code marks a curve-based fan result. CalculateFanFirstPoint sends -6 for the
 			// same message.
-			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertUnits(ConversionType.Airflow, flowRate, OutputUnits) + "," + ConvertUnits(ConversionType.Pressure, tPs, OutputUnits) + "," + ConvertUnits(ConversionType.Temperature, tr, OutputUnits) + "," + (-5).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
+			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertUnits(ConversionType.Airflow, flowRate, OutputUnits) + "," + ConvertUnits(ConversionType.Pressure, pressure, OutputUnits) + "," + ConvertUnits(ConversionType.Temperature, temperature, OutputUnits) + "," + (-5).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
 		}
 
-		private void CalculateFanFirstPoint(int fanIndex, double flowRate, ref double tPs, double tr, bool bArmflang)
+		private void CalculateFanFirstPoint(int fanIndex, double flowRate, ref double pressure, double temperature, bool bArmflang)
 		{
 			// Uses the first input pressure point directly, without evaluating the fan curve.
-			tPs = Fans[fanIndex].FlowPoints[0];
+			pressure = Fans[fanIndex].FlowPoints[0];
 			Fans[fanIndex].PressureSlope = 1E-07;
 			if (!bArmflang)
 			{
-				tPs = (ReferenceTemperature + 460.0) * tPs / (tr + 460.0);
+				pressure = (ReferenceTemperature + 460.0) * pressure / (temperature + 460.0);
 			}
 			int armFlag;
 			if (bArmflang)
@@ -448,7 +448,7 @@ namespace MELVANIA
 			{
 				armFlag = 0;
 			}
-			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertUnits(ConversionType.Airflow, flowRate, OutputUnits) + "," + ConvertUnits(ConversionType.Pressure, tPs, OutputUnits) + "," + ConvertUnits(ConversionType.Temperature, tr, OutputUnits) + "," + (-6).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
+			CQueue.QueueMsg("FANCALCS", TimeAfterEvent.ToString() + "," + Fans[fanIndex].AirwayNo.ToString() + "," + ConvertUnits(ConversionType.Airflow, flowRate, OutputUnits) + "," + ConvertUnits(ConversionType.Pressure, pressure, OutputUnits) + "," + ConvertUnits(ConversionType.Temperature, temperature, OutputUnits) + "," + (-6).ToString() + "," + (-1).ToString() + "," + armFlag.ToString());
 		}
 
 		private void ComputeTotalNvp()
